@@ -1,0 +1,12 @@
+using System;
+
+namespace SyroLio.UI
+{
+    public sealed class UseGesterRecognizerAttribute : Attribute
+    {
+        public UseGesterRecognizerAttribute()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using SyroLio.UI;
+
+namespace RBR.UI.MainMenu.Menu.Components
+{
+	public sealed class WaitingPopUpController : UIPopUpController
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine.UI;
+
+namespace RBR.UI.MainMenu.Multiplayer.Components
+{
+	public sealed class MultiplayerCancelComponent : MultiplayerPopUpComponent
+	{
+		public Button Cancel;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine.UI;
+
+namespace RBR.UI.MainMenu.Multiplayer.Components
+{
+	public sealed class MultiplayerStartGameComponent : MultiplayerPopUpComponent
+	{
+		public Button StartGame;
+	}
+}

@@ -1,0 +1,10 @@
+using RBR.Net.Commands;
+
+namespace RBR.UI
+{
+    public sealed class PlayFabPlayerDataItem
+    {
+	    public PlayerDataType DataType;
+	    public string Value;
+    }
+}
