@@ -34,12 +34,12 @@ namespace RBR.UI.Game.States
             // counts as the best is left to the server.
             statistics.Add(new PlayFabStatisticItem()
             {
-                Type = Model.MultiplayerGame == null ? StatisticType.TotalDistanceRun : StatisticType.MultiplayerDistanceRun,
+                Type = Model.MultiplayerGame == null ? StatisticType.SingleplayerTotalDistance : StatisticType.MultiplayerTotalDistance,
                 Value = Controller.Model.DistanceTravelled
             });
             statistics.Add(new PlayFabStatisticItem()
             {
-                Type = Model.MultiplayerGame == null ? StatisticType.BestDistanceRun : StatisticType.MultiplayerBestDistanceRun,
+                Type = Model.MultiplayerGame == null ? StatisticType.SingleplayerLongestDistance : StatisticType.MultiplayerLongestDistance,
                 Value = Controller.Model.DistanceTravelled
             });
             statistics.Add(new PlayFabStatisticItem()

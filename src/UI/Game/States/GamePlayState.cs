@@ -87,11 +87,11 @@ namespace RBR.UI.Game.States
 
 		private void SpawnNewScreenSet ()
 		{
-			// Spawns one set ahead; passing LevelLength wraps to 0, so all sequences need
-			// LevelLength + 1 entries.
+			// Spawns one set ahead; reaching LevelLength wraps to 0, so the sequences need
+			// LevelLength entries.
 			Model.CurrentSpawnedSetIndex++;
 
-			if (Model.CurrentSpawnedSetIndex > Model.LevelLength)
+			if (Model.CurrentSpawnedSetIndex >= Model.LevelLength)
 			{
 				Model.CurrentSpawnedSetIndex = 0;
 			}

@@ -189,7 +189,7 @@ namespace RBR.UI.Game.Unit
            
                 AttachPowerUp(powerUp);
 
-                if (powerUp.Type == PowerUpType.Fly)
+                if (powerUp.Type == PowerUpType.Wings)
                 {
                     Fly(powerUp);
                 }

@@ -43,14 +43,20 @@ namespace RBR.UI.MainMenu.Multiplayer
 			View.AcceptOrDeclineComponent.Close.onClick.AddListener(Close);
 			View.GameUnavailableComponent.NewGame.onClick.AddListener(OnSearchRandomClicked);
 			View.GameUnavailableComponent.Later.onClick.AddListener(Close);
-			// A FacebookRequestInfo argument opens the accept/decline panel. Any other argument
-			// shows no panel at all.
+			// A FacebookRequestInfo argument opens the accept/decline panel. A game name, from the
+			// game-created banner, joins that game.
 			if (args.Length > 0)
 			{
 				FacebookRequestInfo request = args[0] as FacebookRequestInfo;
 				if (request != null)
 				{
 					SetupFacebookRequest(request);
+				}
+				else if (args[0] is string)
+				{
+					_joinCommand = RBRApp.Instance.JoinRoomByName((string) args[0]);
+					_joinCommand.AsyncToken.AddResponder(new Responder<StateCommand>(OnJoinSuccess, OnJoinToNamedRoomFault));
+					ShowComponent(View.CancelComponent, "Please wait for opponent to join your run");
 				}
 			}
 			else

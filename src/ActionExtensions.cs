@@ -1,0 +1,26 @@
+using System;
+
+namespace RBR
+{
+    /// <summary>
+    /// Invokes a callback only when one is set.
+    /// </summary>
+    public static class ActionExtensions
+    {
+        public static void SafeInvoke(this Action action)
+        {
+            if (action != null)
+            {
+                action();
+            }
+        }
+
+        public static void SafeInvoke<T>(this Action<T> action, T arg)
+        {
+            if (action != null)
+            {
+                action(arg);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SyroLio.Core
+{
+    public class MGMonoBehaviour : MonoBehaviour
+    {
+    }
+}

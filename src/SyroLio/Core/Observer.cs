@@ -1,0 +1,7 @@
+namespace SyroLio.Core
+{
+    public interface Observer
+    {
+        void OnObjectChanged(Observable observable);
+    }
+}

@@ -1,0 +1,10 @@
+namespace RBR.UI.Game.Missions
+{
+    public enum MissionType
+    {
+        Run,
+        Fly,
+        Jump,
+        Dodge
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace RBR.UI.Game.Missions
+{
+    /// <summary>
+    /// One mission level as the title data describes it, plus the value this run reached.
+    /// </summary>
+    [Serializable]
+    public sealed class MissionsItemData
+    {
+        public Level Level;
+        public int TargetValue;
+        public int Reward;
+
+        [NonSerialized] public MissionType MissionType;
+        [NonSerialized] public int FinalValue;
+    }
+}

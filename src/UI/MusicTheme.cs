@@ -1,0 +1,8 @@
+namespace RBR.UI
+{
+    public enum MusicTheme
+    {
+        Menu,
+        Game
+    }
+}

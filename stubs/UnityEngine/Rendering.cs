@@ -1,0 +1,100 @@
+// Stand-in for Unity's rendering types: cameras, renderers, sprites and materials hold their settings; nothing is drawn.
+// Settings Unity serializes carry [SerializeField] (on the backing field), so Instantiate copies them.
+namespace UnityEngine
+{
+    public enum TextAnchor
+    {
+        UpperLeft,
+        UpperCenter,
+        UpperRight,
+        MiddleLeft,
+        MiddleCenter,
+        MiddleRight,
+        LowerLeft,
+        LowerCenter,
+        LowerRight
+    }
+
+    public class Camera : Behaviour
+    {
+        /// <summary>The first camera in the scene; a "Main Camera" object is made when the scene has none.</summary>
+        public static Camera main => FindObjectOfType<Camera>() ?? new GameObject("Main Camera").AddComponent<Camera>();
+
+        [field: SerializeField] public float aspect { get; set; } = 16f / 9f;
+
+        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
+    }
+
+    public class Renderer : Component
+    {
+        [field: SerializeField] public bool enabled { get; set; } = true;
+
+        [field: SerializeField] public int sortingOrder { get; set; }
+
+        [field: SerializeField] public string sortingLayerName { get; set; } = "Default";
+
+        public Material material { get; set; }
+
+        /// <summary>A one-unit square scaled by the transform, centred on it (there is no mesh or sprite art).</summary>
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 scale = transform.localScale;
+                return new Bounds(transform.position, new Vector3(scale.x, scale.y, 0f));
+            }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        [field: SerializeField] public Color color { get; set; } = Color.white;
+
+        public Sprite sprite { get; set; }
+
+        [field: SerializeField] public bool flipX { get; set; }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public class Sprite : Object
+    {
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Material : Object
+    {
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+        }
+
+        internal Material()
+        {
+        }
+
+        public Shader shader { get; set; }
+    }
+
+    public class Light : Behaviour
+    {
+        [field: SerializeField] public float intensity { get; set; } = 1f;
+
+        [field: SerializeField] public Color color { get; set; } = Color.white;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = true;
+
+        public void Stop() => isPlaying = false;
+    }
+}
