@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using ExitGames.Client.Photon;
 using Facebook.Unity;
@@ -12,6 +13,7 @@ using RBR.Net;
 using RBR.Net.Messages;
 using RBR.UI.Game;
 using RBR.UI.Game.Components;
+using RBR.UI.Game.GameOver.Components;
 using RBR.UI.Game.PowerUps;
 using RBR.UI.Game.RateUs;
 using RBR.UI.Game.Unit;
@@ -28,6 +30,7 @@ using SyroLio.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace RBR.Example
 {
@@ -45,15 +48,16 @@ namespace RBR.Example
 			Application.persistentDataPath = dataFolder;
 			Engine.InactivePlaceholderTypes.Add(typeof(UIPopUpController));
 
-			Scene<SplashSceneController>("Splash", typeof(RegisterPopUpController));
-			Scene<LoaderSceneController>("Loader");
-			Scene<MainMenuSceneController>("MainMenu", typeof(AchievementsPopUpController), typeof(LeaderboardsPopUpController),
-				typeof(ExitGamePopUpController), typeof(MultiplayerGameCreatedPopUp));
-			Scene<GameSceneController>("Game", typeof(RateUsPopUpController));
+			Scene<SplashSceneController>("Splash", new[] { typeof(RegisterPopUpController) });
+			Scene<LoaderSceneController>("Loader", Type.EmptyTypes);
+			Scene<MainMenuSceneController>("MainMenu", new[] { typeof(AchievementsPopUpController), typeof(LeaderboardsPopUpController),
+				typeof(ExitGamePopUpController), typeof(MultiplayerGameCreatedPopUp) },
+				scene => scene.GetComponent<MainMenuSceneController>().View.Achievements.gameObject.AddComponent<AchievementsButtonComponent>());
+			Scene<GameSceneController>("Game", new[] { typeof(RateUsPopUpController) }, DummyCoins);
 
 			foreach (var unit in new[] { "Boy", "Girl", "MelviRel", "Snoopy" })
 			{
-				Prefab("Units/" + unit, "Player", typeof(UnitController));
+				Prefab("Units/" + unit, "Player", typeof(Rigidbody2D), typeof(CapsuleCollider2D), typeof(UnitController));
 			}
 			Prefab("PowerUps/Wings", "PowerUp", typeof(WingsPowerUpBehaviour));
 			Prefab("PowerUps/Stroller", "PowerUp", typeof(StrollerPowerUpBehaviour));
@@ -66,7 +70,7 @@ namespace RBR.Example
 			SceneManager.LoadScene("Splash");
 		}
 
-		private static void Scene<T>(string name, params Type[] popUps) where T : Component
+		private static void Scene<T>(string name, Type[] popUps, Action<GameObject> sceneData = null) where T : Component
 		{
 			SceneManager.RegisterScene(name, () =>
 			{
@@ -79,15 +83,39 @@ namespace RBR.Example
 					holder.transform.SetParent(root.transform);
 					holder.AddComponent(popUp);
 				}
+				sceneData?.Invoke(root);
 			});
 		}
 
-		private static void Prefab(string path, string tag, Type component)
+		/// <summary>
+		/// The coins that fly to the counter when a video doubles the run's coins: scene data that no code sets.
+		/// </summary>
+		private static void DummyCoins(GameObject scene)
+		{
+			var page = scene.GetComponentInChildren<GameOverDoubleCoinsComponent>(true);
+			var holder = (GameObject) SceneField(page, "_dummyCoinsHolder").GetValue(page);
+			SceneField(page, "_dummyCoins").SetValue(page, Enumerable.Range(0, 4).Select(i =>
+			{
+				var coin = new GameObject("DummyCoin");
+				coin.transform.SetParent(holder.transform);
+				return coin;
+			}).ToArray());
+		}
+
+		private static FieldInfo SceneField(object target, string name)
+		{
+			return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+		}
+
+		private static void Prefab(string path, string tag, params Type[] components)
 		{
 			Resources.RegisterPrefab(path, () =>
 			{
 				var prefab = new GameObject(path.Substring(path.IndexOf('/') + 1)) { tag = tag };
-				prefab.AddComponent(component);
+				foreach (var component in components)
+				{
+					prefab.AddComponent(component);
+				}
 				return prefab;
 			});
 		}

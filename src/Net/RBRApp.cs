@@ -15,18 +15,18 @@ namespace RBR.Net
 	/// </summary>
 	public sealed class RBRApp : MonoSingleton<RBRApp>, IStateMachineContainer
 	{
-		public const byte JumpEventCode = 1;
-		public const byte DieEventCode = 2;
+		public const byte JUMP_EVENT = 1;
+		public const byte DIE_EVENT = 2;
 		/// <summary>Content: a PowerUpMessage as JSON.</summary>
-		public const byte PowerUpEventCode = 3;
-		public const byte ReadyEventCode = 4;
+		public const byte POWER_UP_EVENT = 3;
+		public const byte READY_EVENT = 4;
 		/// <summary>Content: a StartGameMessage as JSON.</summary>
-		public const byte RunEventCode = 5;
+		public const byte RUN_EVENT = 5;
 
 		/// <summary>
 		/// The room custom property, seen in the lobby, that announces a public game.
 		/// </summary>
-		public const string GameProperty = "game";
+		public const string GAME_PROPERTY = "game";
 
 		public readonly StateMachine StateMachine;
 
@@ -86,12 +86,12 @@ namespace RBR.Net
 		public void CreateMultiplayerGame(string roomName)
 		{
 			_knownGames.Add(roomName);
-			PhotonNetwork.room.SetCustomProperties(new Hashtable { { GameProperty, roomName } });
+			PhotonNetwork.room.SetCustomProperties(new Hashtable { { GAME_PROPERTY, roomName } });
 		}
 
 		public void Jump()
 		{
-			Send(JumpEventCode, null);
+			Send(JUMP_EVENT, null);
 		}
 
 		/// <summary>
@@ -100,22 +100,22 @@ namespace RBR.Net
 		public void Die()
 		{
 			IsDead = true;
-			Send(DieEventCode, null);
+			Send(DIE_EVENT, null);
 		}
 
 		public void ApplyPowerUp(PowerUpMessage message)
 		{
-			Send(PowerUpEventCode, JsonUtility.ToJson(message));
+			Send(POWER_UP_EVENT, JsonUtility.ToJson(message));
 		}
 
 		public void Ready()
 		{
-			Send(ReadyEventCode, null);
+			Send(READY_EVENT, null);
 		}
 
 		public void Run(StartGameMessage message)
 		{
-			Send(RunEventCode, JsonUtility.ToJson(message));
+			Send(RUN_EVENT, JsonUtility.ToJson(message));
 		}
 
 		private void Send(byte eventCode, string content)
@@ -137,19 +137,19 @@ namespace RBR.Net
 		{
 			switch (eventCode)
 			{
-				case JumpEventCode:
+				case JUMP_EVENT:
 					Jumped.SafeInvoke();
 					break;
-				case DieEventCode:
+				case DIE_EVENT:
 					Dead.SafeInvoke();
 					break;
-				case PowerUpEventCode:
+				case POWER_UP_EVENT:
 					PowerUpApplied.SafeInvoke(JsonUtility.FromJson<PowerUpMessage>((string) content));
 					break;
-				case ReadyEventCode:
+				case READY_EVENT:
 					OpponentReady.SafeInvoke();
 					break;
-				case RunEventCode:
+				case RUN_EVENT:
 					StartScheduled.SafeInvoke(JsonUtility.FromJson<StartGameMessage>((string) content));
 					break;
 			}
@@ -164,7 +164,7 @@ namespace RBR.Net
 			{
 				object game;
 				if (room.IsOpen && room.PlayerCount < room.MaxPlayers
-					&& room.CustomProperties.TryGetValue(GameProperty, out game) && _knownGames.Add((string) game))
+					&& room.CustomProperties.TryGetValue(GAME_PROPERTY, out game) && _knownGames.Add((string) game))
 				{
 					MultiplayerGameCreated.SafeInvoke((string) game);
 				}

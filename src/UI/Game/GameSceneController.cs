@@ -73,7 +73,6 @@ namespace RBR.UI.Game
             foreach (var powerUp in AppController.Instance.Model.PowerUpModelsList.OrderBy(powerUp => powerUp.Type))
             {
                 var pickup = View.PowerUpFactory.CreateInstance(new PowerUpModel { Type = powerUp.Type, Level = powerUp.Level, Duration = powerUp.Duration });
-                pickup.tag = PowerUpBehaviour.TAG;
                 pickup.gameObject.SetActive(false);
                 View.PowerUps.Add(pickup);
             }

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
+using Spine.Unity;
 using SyroLio.UI;
 using RBR.UI.Game.Components;
 using RBR.UI.Game.GameOver;
+using RBR.UI.Game.GameOver.UnitAnimation;
 using RBR.UI.Game.Missions;
 using RBR.UI.Game.Obstacles;
 using RBR.UI.Game.Obstacles.Plane;
@@ -84,6 +87,7 @@ namespace RBR.UI.Game
             BuildRockets();
             PreparePlanes();
             BuildScenery();
+            BuildOutfitPreviews();
         }
 
         /// <summary>
@@ -200,6 +204,22 @@ namespace RBR.UI.Game
             GroundDecorationSet = CreateDecorations("GroundDecoration");
             HillsBackDecorationSet = CreateDecorations("HillsBackDecoration");
             HillsFrontDecorationSet = CreateDecorations("HillsFrontDecoration");
+        }
+
+        /// <summary>
+        /// The game-over page shows the runner's outfit: one preview per body asset, in BodyAsset order.
+        /// </summary>
+        private void BuildOutfitPreviews()
+        {
+            var view = GameOverPopUp.GetComponentInChildren<GameOverPopUpUnitAnimationView>(true);
+            view.SkeletonPreviews = new[] { "Boy", "Girl", "MelviRel", "Snoopy" }.Select(name =>
+            {
+                var preview = new GameObject(name);
+                preview.transform.SetParent(view.transform);
+                preview.AddComponent<SkeletonAnimation>();
+                return preview;
+            }).ToArray();
+            view.BoySkeletonAnimation = view.SkeletonPreviews[0].GetComponent<SkeletonAnimation>();
         }
 
         private GameObject[] CreateDecorations(string name)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace SyroLio.Data.Serialization
@@ -7,9 +8,14 @@ namespace SyroLio.Data.Serialization
     {
         public string Serialize<T>(T value)
         {
-            using var writer = new StringWriter();
-            new XmlSerializer(typeof(T)).Serialize(writer, value);
-            return writer.ToString();
+            // No declaration: the text is not UTF-16 once it is in a file.
+            using var text = new StringWriter();
+            using (var writer = XmlWriter.Create(text, new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true }))
+            {
+                new XmlSerializer(typeof(T)).Serialize(writer, value);
+            }
+
+            return text.ToString();
         }
 
         public T Deserialize<T>(string text)

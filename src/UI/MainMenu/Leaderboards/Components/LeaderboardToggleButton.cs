@@ -16,12 +16,8 @@ namespace RBR.UI.MainMenu.Leaderboards.Components
 
 		public event Action<StatisticType> Clicked;
 
-		/// <summary>
-		/// The button takes the tab's name, which tells the five tab buttons apart.
-		/// </summary>
 		private void Awake()
 		{
-			Button.gameObject.name = name;
 			Button.onClick.AddListener(OnClicked);
 		}
 

@@ -27,12 +27,12 @@ namespace RBR.UI.MainMenu.Shop.ShopListItem
         }
 
         /// <summary>
-        /// The label is set after cloning, so the button takes the row's name here, which tells
-        /// the rows apart.
+        /// The label is set after cloning, so the button takes the row's name (without spaces)
+        /// here, which tells the rows apart.
         /// </summary>
         private void Start()
         {
-            ItemButton.gameObject.name = Lalel.text;
+            ItemButton.gameObject.name = Lalel.text.Replace(" ", "");
         }
 
         private void OnItemClicked()

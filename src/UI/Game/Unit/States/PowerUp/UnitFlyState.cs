@@ -128,8 +128,6 @@ namespace RBR.UI.Game.Unit.States.PowerUp
 			}
 
 			Controller.DetachPowerUp (PowerUp);
-			// Called directly because this end, from a hit, does not go through the timer path.
-			OnReleaseResources ();
 		}
 
 		protected override void OnReleaseResources ()

@@ -99,7 +99,6 @@ namespace RBR.UI.Game.Unit.States.PowerUp
 			}
 
 			Controller.DetachPowerUp (PowerUp);
-			OnReleaseResources ();
 		}
 
 		protected override void OnReleaseResources ()
