@@ -239,8 +239,10 @@ namespace RBR.Example
 					if (!PhotonNetwork.inRoom) return "you are in no room";
 					return Connect().JoinRoom(PhotonNetwork.room.Name) ? "" : "the room is gone";
 				case "create":
-					Connect().CreateRoom("game-" + Guid.NewGuid().ToString("N").Substring(0, 6), true);
-					return "Rival created " + _opponent.RoomName;
+					// The other side's RBRApp.CreateMultiplayerGame announces the room to the lobby.
+					string game = "game-" + Guid.NewGuid().ToString("N").Substring(0, 6);
+					Connect().CreateRoom(game, true, new Hashtable { { RBRApp.GAME_PROPERTY, game } });
+					return "Rival created " + game;
 			}
 			if (_opponent == null) return "no opponent";
 			switch (action)

@@ -45,6 +45,15 @@ namespace Facebook.Unity
 			}
 		}
 
+		/// <summary>Logs out and forgets requests and shares (for tests).</summary>
+		public static void Reset()
+		{
+			AccessToken.CurrentAccessToken = null;
+			_pending.Clear();
+			_sent.Clear();
+			_shared.Clear();
+		}
+
 		/// <summary>A friend's app request arrives for the player (read with FB.API("me/apprequests")). Returns its id.</summary>
 		public static string AddAppRequest(string fromId, string fromName, string data, string message)
 		{

@@ -1,5 +1,6 @@
 // Stand-in for the other player's Photon PUN client: the host drives it in the same in-memory server (not a PUN type).
 using System;
+using ExitGames.Client.Photon;
 using UnityEngine;
 
 public sealed class PhotonRemotePlayer
@@ -21,14 +22,21 @@ public sealed class PhotonRemotePlayer
 
 	public string RoomName => _room?.Name;
 
-	/// <summary>Creates an open two-player room; false if this player is in a room or the name is taken.</summary>
-	public bool CreateRoom(string roomName, bool isVisible)
+	/// <summary>Empties the in-memory server and disconnects the local client (for tests).</summary>
+	public static void Reset() => PhotonNetwork.ResetServer();
+
+	/// <summary>Creates an open two-player room with these custom properties; false if this player is in a room or the name is taken.</summary>
+	public bool CreateRoom(string roomName, bool isVisible, Hashtable properties = null)
 	{
 		if (_room != null || PhotonNetwork.FindRoom(roomName) != null)
 		{
 			return false;
 		}
 		Room created = new Room(roomName, new RoomOptions { MaxPlayers = 2, IsVisible = isVisible, PublishUserId = true });
+		if (properties != null)
+		{
+			created.SetCustomProperties(properties);
+		}
 		PhotonNetwork.Rooms.Add(created);
 		Enter(created);
 		return true;
