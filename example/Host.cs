@@ -23,6 +23,8 @@ using RBR.UI.MainMenu.ExitGame;
 using RBR.UI.MainMenu.Leaderboards;
 using RBR.UI.MainMenu.Menu.Components;
 using RBR.UI.MainMenu.Multiplayer;
+using RBR.UI.MainMenu.Multiplayer.Components;
+using RBR.UI.MainMenu.Profile;
 using RBR.UI.Splash;
 using RBR.UI.Splash.Register;
 using Assets.Source.RBR.UI.MainMenu.Achievements;
@@ -47,17 +49,24 @@ namespace RBR.Example
 			Directory.CreateDirectory(dataFolder);
 			Application.persistentDataPath = dataFolder;
 			Engine.InactivePlaceholderTypes.Add(typeof(UIPopUpController));
+			Engine.InactivePlaceholderTypes.Add(typeof(MultiplayerPopUpComponent));
+			Engine.InactivePlaceholderTypes.Add(typeof(GameOverComponent));
 
 			Scene<SplashSceneController>("Splash", new[] { typeof(RegisterPopUpController) });
 			Scene<LoaderSceneController>("Loader", Type.EmptyTypes);
 			Scene<MainMenuSceneController>("MainMenu", new[] { typeof(AchievementsPopUpController), typeof(LeaderboardsPopUpController),
 				typeof(ExitGamePopUpController), typeof(MultiplayerGameCreatedPopUp) },
-				scene => scene.GetComponent<MainMenuSceneController>().View.Achievements.gameObject.AddComponent<AchievementsButtonComponent>());
-			Scene<GameSceneController>("Game", new[] { typeof(RateUsPopUpController) }, DummyCoins);
+				scene =>
+				{
+					scene.GetComponent<MainMenuSceneController>().View.Achievements.gameObject.AddComponent<AchievementsButtonComponent>();
+					// The menu's canvas holds the manager that opens the prefab pop-ups, so they go with the scene.
+					new GameObject("PopUpManager").AddComponent<PopUpManager>().transform.SetParent(scene.transform);
+				});
+			Scene<GameSceneController>("Game", new[] { typeof(RateUsPopUpController) }, GameOverData);
 
 			foreach (var unit in new[] { "Boy", "Girl", "MelviRel", "Snoopy" })
 			{
-				Prefab("Units/" + unit, "Player", typeof(Rigidbody2D), typeof(CapsuleCollider2D), typeof(UnitController));
+				Resources.RegisterPrefab("Units/" + unit, () => Unit(unit));
 			}
 			Prefab("PowerUps/Wings", "PowerUp", typeof(WingsPowerUpBehaviour));
 			Prefab("PowerUps/Stroller", "PowerUp", typeof(StrollerPowerUpBehaviour));
@@ -65,6 +74,7 @@ namespace RBR.Example
 			Prefab("PowerUps/ForwardBoost", "PowerUp", typeof(ForwardBoostPowerUpBehaviour));
 			Prefab("PowerUps/Crusher", "PowerUp", typeof(CrusherPowerUpBehaviour));
 			Prefab("UI/WaitingPopUp", "Untagged", typeof(WaitingPopUpController));
+			Resources.RegisterPrefab("UI/ProfilePopUp", ProfilePopUp);
 
 			_opponentPlayFabId = PlayFabTitle.AddPlayer("Rival", new Dictionary<string, string> { { "EquippedBodyType", "Girl" }, { "EquippedHeadType", "Standard" } });
 			SceneManager.LoadScene("Splash");
@@ -88,10 +98,12 @@ namespace RBR.Example
 		}
 
 		/// <summary>
-		/// The coins that fly to the counter when a video doubles the run's coins: scene data that no code sets.
+		/// The game-over pages' scene data that no code sets: the price of a heart, and the coins that fly to the
+		/// counter when a video doubles the run's coins.
 		/// </summary>
-		private static void DummyCoins(GameObject scene)
+		private static void GameOverData(GameObject scene)
 		{
+			scene.GetComponentInChildren<GameOverContinueRunComponent>(true).HeartCostInCoins = 50;
 			var page = scene.GetComponentInChildren<GameOverDoubleCoinsComponent>(true);
 			var holder = (GameObject) SceneField(page, "_dummyCoinsHolder").GetValue(page);
 			SceneField(page, "_dummyCoins").SetValue(page, Enumerable.Range(0, 4).Select(i =>
@@ -100,6 +112,53 @@ namespace RBR.Example
 				coin.transform.SetParent(holder.transform);
 				return coin;
 			}).ToArray());
+		}
+
+		/// <summary>
+		/// The profile pop-up: its name field is locked until the edit button inside it is pressed.
+		/// </summary>
+		private static GameObject ProfilePopUp()
+		{
+			var popUp = new GameObject("ProfilePopUp").AddComponent<ProfilePopUpController>();
+			var input = (InputField) SceneField(popUp, "_input").GetValue(popUp);
+			input.interactable = false;
+			var edit = new GameObject("EditButton");
+			edit.transform.SetParent(input.transform);
+			edit.AddComponent<Button>();
+			edit.AddComponent<ProfileBindings>();
+			return popUp.gameObject;
+		}
+
+		/// <summary>
+		/// The profile pop-up's inspector bindings: the edit button and the end of editing call the pop-up.
+		/// </summary>
+		private sealed class ProfileBindings : MonoBehaviour
+		{
+			public ProfilePopUpController PopUp;
+			public InputField Input;
+			public Button Edit;
+
+			private void Awake()
+			{
+				Edit.onClick.AddListener(PopUp.OnChangeNickButton);
+				Input.onEndEdit.AddListener(text => PopUp.OnEndEditInput());
+			}
+		}
+
+		/// <summary>
+		/// A runner: its coin magnet and stroller pieces are hidden children until a power-up shows them.
+		/// </summary>
+		private static GameObject Unit(string name)
+		{
+			var unit = new GameObject(name) { tag = UnitController.TAG };
+			unit.AddComponent<Rigidbody2D>();
+			unit.AddComponent<CapsuleCollider2D>();
+			var view = unit.AddComponent<UnitController>().View;
+			view.CoinMagnet.AddComponent<CoinMagnetBehaviour>();
+			view.CoinMagnet.SetActive(false);
+			view.StrollerPieces.AddComponent<StrollerPiecesBehaviour>();
+			view.StrollerPieces.SetActive(false);
+			return unit;
 		}
 
 		private static FieldInfo SceneField(object target, string name)
@@ -141,8 +200,9 @@ namespace RBR.Example
 					return "";
 				case "type":
 					var input = Find<InputField>(arg);
-					if (input == null) return "no active input " + arg;
+					if (input == null || !input.interactable) return "no active input " + arg;
 					input.text = rest;
+					input.onEndEdit.Invoke(rest);
 					return "";
 				case "toggle":
 					var toggle = Find<Toggle>(arg);
@@ -195,7 +255,11 @@ namespace RBR.Example
 					go.transform.position = unit.transform.position + new Vector3(0, tag == "Ground" ? 1f : -1f, 0);
 					target = go.transform;
 				}
-				unit.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(target.gameObject, unit.transform.position), SendMessageOptions.DontRequireReceiver);
+				// In a race the opponent's runner runs on the same ground.
+				foreach (var runner in scene.Model.MultiplayerGame == null ? new[] { unit } : new[] { unit, scene.View.Opponent })
+				{
+					runner.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(target.gameObject, runner.transform.position), SendMessageOptions.DontRequireReceiver);
+				}
 				return "";
 			}
 			if (target == null) return "no " + tag + " ahead";
@@ -205,7 +269,7 @@ namespace RBR.Example
 		}
 
 		/// <summary>
-		/// The visible texts: what the screen shows.
+		/// The visible texts, fields, toggles and bars, then the buttons that can be clicked: what the screen shows.
 		/// </summary>
 		private static string Show()
 		{
@@ -217,7 +281,18 @@ namespace RBR.Example
 					text.AppendLine(t.gameObject.name + ": " + t.text);
 				}
 			}
-			return text.ToString();
+			var buttons = new List<string>();
+			foreach (var s in Object.FindObjectsOfType<Selectable>().Where(s => s.gameObject.activeInHierarchy))
+			{
+				switch (s)
+				{
+					case InputField field: text.AppendLine(s.gameObject.name + ": [" + field.text + "]"); break;
+					case Toggle toggle: text.AppendLine(s.gameObject.name + ": " + (toggle.isOn ? "on" : "off")); break;
+					case Slider slider: text.AppendLine(s.gameObject.name + ": " + slider.value.ToString("0.00")); break;
+					case Button when s.interactable: buttons.Add(s.gameObject.name); break;
+				}
+			}
+			return text.Append(buttons.Count > 0 ? "buttons: " + string.Join(" ", buttons) + "\n" : "").ToString();
 		}
 
 		private static PhotonRemotePlayer Connect()

@@ -4,6 +4,7 @@ using System.Linq;
 using Facebook.Unity;
 using PlayFab;
 using RBR.Example;
+using SyroLio.Data.Serialization;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -19,6 +20,9 @@ namespace RBR.Tests
 	/// </summary>
 	public static class TestGame
 	{
+		/// <summary>AppModel.Default is one shared instance that a game changes, so each boot starts from a save of it as it was.</summary>
+		private static readonly string DefaultModel = new XmlSerializationPolicy().Serialize(AppModel.Default);
+
 		public static string SaveFolder { get; private set; }
 
 		public static void Boot()
@@ -30,6 +34,8 @@ namespace RBR.Tests
 			StandardPurchasingModule.TestPurchasesSucceed = false;
 			Time.timeScale = 1f;
 			SaveFolder = Path.Combine(Path.GetTempPath(), "rbr-tests", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(SaveFolder);
+			File.WriteAllText(Path.Combine(SaveFolder, AppModel.FILE_NAME), DefaultModel);
 			Host.Boot(SaveFolder);
 			Engine.Run(4f);
 		}

@@ -110,10 +110,12 @@ namespace Facebook.Unity
 			AccessToken.CurrentAccessToken = null;
 		}
 
-		/// <summary>Answers GET "me/apprequests", DELETE of a request id, and DELETE "me/permissions" (which logs out).</summary>
+		/// <summary>Answers GET "me/apprequests", DELETE of a request id, and DELETE "me/permissions" (which logs out). The request
+		/// carries the token of the moment it is sent, so a logout right after it does not stop it.</summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
 		{
-			Engine.Post(() => callback?.Invoke(Graph(query.TrimStart('/').Split('?')[0], method)));
+			bool sentLoggedIn = IsLoggedIn;
+			Engine.Post(() => callback?.Invoke(Graph(query.TrimStart('/').Split('?')[0], method, sentLoggedIn)));
 		}
 
 		/// <summary>Sends the request to the given friends, or to every friend when none are given (the dialog's pick).</summary>
@@ -150,9 +152,9 @@ namespace Facebook.Unity
 			});
 		}
 
-		private static FacebookResult Graph(string path, HttpMethod method)
+		private static FacebookResult Graph(string path, HttpMethod method, bool sentLoggedIn)
 		{
-			if (!IsLoggedIn)
+			if (!sentLoggedIn)
 			{
 				return FacebookResult.Failed("An active access token must be used to query information about the current user.");
 			}

@@ -20,8 +20,14 @@ namespace Spine.Unity
 
         public void Update(float deltaTime) => AnimationState.Update(deltaTime);
 
-        /// <summary>The skeleton exists once the component is awake, so the field can be used directly.</summary>
-        private void Awake() => _ = Skeleton;
+        /// <summary>The skeleton exists once the component is awake, so the field can be used directly; so does the
+        /// MeshRenderer it draws with (the real component requires one).</summary>
+        private void Awake()
+        {
+            _ = Skeleton;
+            if (GetComponent<MeshRenderer>() == null)
+                gameObject.AddComponent<MeshRenderer>();
+        }
     }
 
     public static class SkeletonExtensions

@@ -80,9 +80,9 @@ namespace UnityEngine
         /// <summary>Destroys every object (DontDestroyOnLoad ones too) and clears posts, input, time and loaded assets.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in _scene.ToArray())
-                if (go._transform._parent is null)
-                    DestroyNow(go);
+            // Destroy messages may make new objects (a singleton used while a scene is released): they go too.
+            while (_scene.Find(go => go._transform._parent is null && !go._dying) is GameObject root)
+                DestroyNow(root);
             _scene.Clear();
             _live.Clear();
             lock (_posted)

@@ -19,6 +19,14 @@ namespace RBR.Net.States
 			{
 				{ "playfabid", MonoSingleton<AppController>.Instance.Model.Profile.Id }
 			});
+
+			// After a relog the client is still connected, and OnConnectedToMaster does not come again.
+			if (PhotonNetwork.connectedAndReady)
+			{
+				App.StateMachine.ApplyState<RBROnlineState>();
+				return;
+			}
+
 			PhotonNetwork.ConnectUsingSettings(GAME_VERSION);
 		}
 

@@ -59,10 +59,10 @@ namespace RBR.UI.Game.States
 			}
 
 			// Index of the screen set the runner is in, e.g. x = 250 with Threshold 100 gives set
-			// 2.
-			var unitSetPos = (int)(View.Unit.transform.position.x / Model.Threshold);
+			// 2; the level repeats after LevelLength sets, as the spawned index does.
+			var unitSetPos = (int)(View.Unit.transform.position.x / Model.Threshold) % Model.LevelLength;
 
-			if (unitSetPos > Model.CurrentSpawnedSetIndex)
+			if (unitSetPos != Model.CurrentSpawnedSetIndex)
 			{
 				SpawnNewScreenSet ();
 			}
