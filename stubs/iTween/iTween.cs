@@ -36,7 +36,7 @@ public class iTween : MonoBehaviour
     private float _time;
     private float _delay;
     private float _elapsed;
-    private bool _started;
+    private bool _running;
     private bool _done;
     private bool _isFloat;
     private Vector3 _start;
@@ -110,7 +110,7 @@ public class iTween : MonoBehaviour
         {
             return;
         }
-        if (!_started)
+        if (!_running)
         {
             Begin();
         }
@@ -136,7 +136,7 @@ public class iTween : MonoBehaviour
     /// <summary>Reads the end points when the delay is over and, as iTween does, stops the older move or scale tween of this GameObject.</summary>
     private void Begin()
     {
-        _started = true;
+        _running = true;
         switch (_kind)
         {
             case Kind.Value:
@@ -161,7 +161,7 @@ public class iTween : MonoBehaviour
         {
             foreach (iTween other in GetComponents<iTween>())
             {
-                if (other != this && other._started && other._kind == _kind)
+                if (other != this && other._running && other._kind == _kind)
                 {
                     other.Dispose();
                 }
