@@ -235,7 +235,7 @@ namespace RBR.Example
 		}
 
 		/// <summary>
-		/// The runner touches the nearest object with the tag ahead of it, as the physics engine would report it.
+		/// The runner touches the nearest object with the tag (one whose collider is on), as the physics engine would report it.
 		/// </summary>
 		private static string Hit(string tag)
 		{
@@ -244,8 +244,8 @@ namespace RBR.Example
 			var unit = scene.View.Unit;
 			float x = unit.transform.position.x;
 			var target = Object.FindObjectsOfType<Transform>()
-				.Where(t => t.gameObject.activeInHierarchy && t.CompareTag(tag) && t.position.x >= x - 5f)
-				.OrderBy(t => t.position.x).FirstOrDefault();
+				.Where(t => t.gameObject.activeInHierarchy && t.CompareTag(tag) && t.GetComponent<Collider2D>()?.enabled != false)
+				.OrderBy(t => Math.Abs(t.position.x - x)).FirstOrDefault();
 			if (tag == "Ground" || tag == "Platform")
 			{
 				if (target == null)
@@ -262,7 +262,7 @@ namespace RBR.Example
 				}
 				return "";
 			}
-			if (target == null) return "no " + tag + " ahead";
+			if (target == null) return "no " + tag + " in the level";
 			var collider = target.GetComponent<Collider2D>() ?? target.gameObject.AddComponent<BoxCollider2D>();
 			unit.gameObject.SendMessage("OnTriggerEnter2D", collider, SendMessageOptions.DontRequireReceiver);
 			return "";
