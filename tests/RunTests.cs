@@ -83,6 +83,13 @@ namespace RBR.Tests
 		}
 
 		[Fact]
+		public void ADjKalOutfitRunsOnItsRig()
+		{
+			TestGame.BootToMenu().Profile.EquippedBodyType = BodyType.DjKal;
+			Assert.StartsWith("MelviRel", EnterRun().View.Unit.name);
+		}
+
+		[Fact]
 		public void SinglePlayerRunOpensRunsJumpsCollectsAndSpawnsTheLevel()
 		{
 			TestGame.BootToMenu();
