@@ -9,18 +9,12 @@ namespace RBR
     {
         public static void SafeInvoke(this Action action)
         {
-            if (action != null)
-            {
-                action();
-            }
+            action?.Invoke();
         }
 
         public static void SafeInvoke<T>(this Action<T> action, T arg)
         {
-            if (action != null)
-            {
-                action(arg);
-            }
+            action?.Invoke(arg);
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Assets.Source.RBR.UI.MainMenu.Achievements.Domain;
 using SyroLio.Core;
 using PlayFab;
 using PlayFab.ClientModels;

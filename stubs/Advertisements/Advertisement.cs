@@ -30,16 +30,6 @@ namespace UnityEngine.Advertisements
 			return isInitialized && !isShowing;
 		}
 
-		public static void Show()
-		{
-			Show(null, null);
-		}
-
-		public static void Show(string placementId)
-		{
-			Show(placementId, null);
-		}
-
 		/// <summary>Plays the video: Finished on a later frame, or Failed when not ready (not initialized, or one is playing).</summary>
 		public static void Show(string placementId, ShowOptions options)
 		{

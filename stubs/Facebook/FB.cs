@@ -9,14 +9,11 @@ namespace Facebook.Unity
 {
 	public delegate void InitDelegate();
 
-	public delegate void HideUnityDelegate(bool isUnityShown);
-
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
 	public enum HttpMethod
 	{
 		GET,
-		POST,
 		DELETE
 	}
 
@@ -69,7 +66,7 @@ namespace Facebook.Unity
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
-		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
+		public static void Init(InitDelegate onInitComplete = null)
 		{
 			Engine.Post(() =>
 			{
@@ -147,7 +144,7 @@ namespace Facebook.Unity
 		{
 			Engine.Post(() =>
 			{
-				string postId = FacebookStandIn.RecordSharedLink(contentURL, contentTitle, contentDescription);
+				string postId = FacebookStandIn.RecordSharedLink();
 				callback?.Invoke(new FacebookResult(new Dictionary<string, object> { { "id", postId } }) { PostId = postId });
 			});
 		}

@@ -21,15 +21,11 @@ namespace Facebook.Unity
 
 		private static readonly List<Dictionary<string, object>> _pending = new List<Dictionary<string, object>>();
 		private static readonly List<(string RequestId, IList<string> To, string Message, string Data)> _sent = new List<(string, IList<string>, string, string)>();
-		private static readonly List<(Uri Url, string Title, string Description)> _shared = new List<(Uri, string, string)>();
 		private static int _nextId = 1;
 		private static string _userId;
 
 		/// <summary>The invites the player sent (FB.AppRequest).</summary>
 		public static IReadOnlyList<(string RequestId, IList<string> To, string Message, string Data)> SentRequests => _sent;
-
-		/// <summary>The links the player shared (FB.ShareLink).</summary>
-		public static IReadOnlyList<(Uri Url, string Title, string Description)> SharedLinks => _shared;
 
 		/// <summary>The user id, stable on this machine.</summary>
 		public static string UserId
@@ -45,13 +41,12 @@ namespace Facebook.Unity
 			}
 		}
 
-		/// <summary>Logs out and forgets requests and shares (for tests).</summary>
+		/// <summary>Logs out and forgets requests (for tests).</summary>
 		public static void Reset()
 		{
 			AccessToken.CurrentAccessToken = null;
 			_pending.Clear();
 			_sent.Clear();
-			_shared.Clear();
 		}
 
 		/// <summary>A friend's app request arrives for the player (read with FB.API("me/apprequests")). Returns its id.</summary>
@@ -87,9 +82,8 @@ namespace Facebook.Unity
 			return id;
 		}
 
-		internal static string RecordSharedLink(Uri url, string title, string description)
+		internal static string RecordSharedLink()
 		{
-			_shared.Add((url, title, description));
 			return UserId + "_" + _nextId++;
 		}
 	}

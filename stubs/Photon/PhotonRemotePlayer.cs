@@ -5,7 +5,7 @@ using UnityEngine;
 
 public sealed class PhotonRemotePlayer
 {
-	private readonly PhotonPlayer _player = new PhotonPlayer(false);
+	private readonly PhotonPlayer _player = new PhotonPlayer();
 	private Room _room;
 
 	/// <summary>The player's custom property "playfabid" is set, as the game sets its own.</summary>

@@ -131,16 +131,14 @@ public class PhotonPlayer
 	/// <summary>Set for the other player's client, which the host drives.</summary>
 	internal PhotonRemotePlayer Remote;
 
-	internal PhotonPlayer(bool isLocal)
+	internal PhotonPlayer()
 	{
-		IsLocal = isLocal;
 	}
 
 	/// <summary>The actor id in the room (1, 2, ... in join order); -1 outside a room.</summary>
 	public int ID { get; internal set; } = -1;
 	public string NickName { get; set; } = "";
 	public string UserId { get; internal set; }
-	public bool IsLocal { get; }
 	public bool IsMasterClient => Room != null && Room.MasterClientId == ID;
 	public Hashtable CustomProperties { get; } = new Hashtable();
 
@@ -164,29 +162,9 @@ public class RoomOptions
 	public Hashtable CustomRoomProperties;
 }
 
-public enum LobbyType
-{
-	Default = 0,
-	SqlLobby = 2,
-	AsyncRandomLobby = 3
-}
-
 public class TypedLobby
 {
 	public static readonly TypedLobby Default = new TypedLobby();
-
-	public string Name = "";
-	public LobbyType Type;
-
-	public TypedLobby()
-	{
-	}
-
-	public TypedLobby(string name, LobbyType type)
-	{
-		Name = name;
-		Type = type;
-	}
 }
 
 public enum ReceiverGroup

@@ -26,8 +26,6 @@ namespace PlayFab.AuthenticationModels
 {
 	public class EntityKey
 	{
-		public string Id;
-		public string Type;
 	}
 }
 
@@ -81,7 +79,6 @@ namespace PlayFab.ClientModels
 
 	public class LoginWithFacebookRequest
 	{
-		public string TitleId;
 		public string AccessToken;
 		public bool? CreateAccount;
 		public GetPlayerCombinedInfoRequestParams InfoRequestParameters;
@@ -213,7 +210,6 @@ namespace PlayFab.ClientModels
 		public string ItemClass;
 		public string CatalogVersion;
 		public string DisplayName;
-		public string Description;
 		public Dictionary<string, uint> VirtualCurrencyPrices;
 		public List<string> Tags;
 		/// <summary>JSON text.</summary>
@@ -310,22 +306,6 @@ namespace PlayFab.ClientModels
 
 	public class UpdatePlayerStatisticsResult : PlayFabResultCommon
 	{
-	}
-
-	public class StatisticValue
-	{
-		public string StatisticName;
-		public int Value;
-	}
-
-	public class GetPlayerStatisticsRequest
-	{
-		public List<string> StatisticNames;
-	}
-
-	public class GetPlayerStatisticsResult : PlayFabResultCommon
-	{
-		public List<StatisticValue> Statistics;
 	}
 
 	public class GetLeaderboardAroundPlayerRequest

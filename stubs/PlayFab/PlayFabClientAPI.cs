@@ -18,7 +18,6 @@ namespace PlayFab
 
 	public enum PlayFabErrorCode
 	{
-		Unknown,
 		InvalidParams,
 		AccountNotFound,
 		InvalidEmailAddress,
@@ -61,7 +60,7 @@ namespace PlayFab
 		// Sign-in
 
 		public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -76,7 +75,7 @@ namespace PlayFab
 		}
 
 		public static void LoginWithPlayFab(LoginWithPlayFabRequest request, Action<LoginResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -98,7 +97,7 @@ namespace PlayFab
 
 		/// <summary>The account is the one of the Facebook user the token belongs to.</summary>
 		public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -112,7 +111,7 @@ namespace PlayFab
 		/// <summary>Creates the account and signs in to it.</summary>
 		public static void RegisterPlayFabUser(RegisterPlayFabUserRequest request,
 			Action<RegisterPlayFabUserResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -149,7 +148,7 @@ namespace PlayFab
 		/// <summary>Gives the signed-in account (a guest's, say) a username, email and password.</summary>
 		public static void AddUsernamePassword(AddUsernamePasswordRequest request,
 			Action<AddUsernamePasswordResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -173,7 +172,7 @@ namespace PlayFab
 
 		public static void LinkFacebookAccount(LinkFacebookAccountRequest request,
 			Action<LinkFacebookAccountResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -201,7 +200,7 @@ namespace PlayFab
 
 		/// <summary>A null PlayFabId asks for the signed-in account.</summary>
 		public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -225,7 +224,7 @@ namespace PlayFab
 
 		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request,
 			Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -241,7 +240,7 @@ namespace PlayFab
 
 		/// <summary>Another player's data holds only the records written as Public.</summary>
 		public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -256,7 +255,7 @@ namespace PlayFab
 		}
 
 		public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -284,7 +283,7 @@ namespace PlayFab
 		// Catalog, inventory and virtual currency
 
 		public static void GetCatalogItems(GetCatalogItemsRequest request, Action<GetCatalogItemsResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -296,7 +295,7 @@ namespace PlayFab
 		}
 
 		public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -312,7 +311,7 @@ namespace PlayFab
 
 		/// <summary>Pays the catalog price from the balance and adds the item to the inventory.</summary>
 		public static void PurchaseItem(PurchaseItemRequest request, Action<PurchaseItemResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -348,7 +347,7 @@ namespace PlayFab
 
 		public static void AddUserVirtualCurrency(AddUserVirtualCurrencyRequest request,
 			Action<ModifyUserVirtualCurrencyResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData,
 				() => ModifyCurrency(request.VirtualCurrency, request.Amount, false));
@@ -357,7 +356,7 @@ namespace PlayFab
 		/// <summary>Fails with InsufficientFunds rather than leave a negative balance.</summary>
 		public static void SubtractUserVirtualCurrency(SubtractUserVirtualCurrencyRequest request,
 			Action<ModifyUserVirtualCurrencyResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData,
 				() => ModifyCurrency(request.VirtualCurrency, request.Amount, true));
@@ -367,7 +366,7 @@ namespace PlayFab
 
 		/// <summary>Null Keys asks for every key.</summary>
 		public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback,
-			Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
+			Action<PlayFabError> errorCallback, object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -385,7 +384,7 @@ namespace PlayFab
 		/// <summary>Each value is kept as Title.json's StatisticAggregation says for its name (highest or summed).</summary>
 		public static void UpdatePlayerStatistics(UpdatePlayerStatisticsRequest request,
 			Action<UpdatePlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{
@@ -405,32 +404,13 @@ namespace PlayFab
 			});
 		}
 
-		/// <summary>Null StatisticNames asks for every statistic the player has.</summary>
-		public static void GetPlayerStatistics(GetPlayerStatisticsRequest request,
-			Action<GetPlayerStatisticsResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
-		{
-			Call(resultCallback, errorCallback, customData, () =>
-			{
-				var me = Me();
-
-				return new GetPlayerStatisticsResult
-				{
-					Statistics = me.Stats
-						.Where(pair => request.StatisticNames == null || request.StatisticNames.Contains(pair.Key))
-						.Select(pair => new StatisticValue { StatisticName = pair.Key, Value = pair.Value })
-						.ToList()
-				};
-			});
-		}
-
 		/// <summary>
 		/// The players that have the statistic, highest value first (Position counts from 0), in a window of
 		/// MaxResultsCount (10 if unset) around the player; a player without the statistic stands below the last.
 		/// </summary>
 		public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request,
 			Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback,
-			object customData = null, Dictionary<string, string> extraHeaders = null)
+			object customData = null)
 		{
 			Call(resultCallback, errorCallback, customData, () =>
 			{

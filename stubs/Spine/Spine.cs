@@ -92,8 +92,6 @@ namespace Spine
 
         public Skin Skin { get; private set; }
 
-        public IReadOnlyList<Slot> Slots => _slots;
-
         public void SetSkin(string skinName) => SetSkin(Data.FindSkin(skinName));
 
         public void SetSkin(Skin newSkin) => Skin = newSkin;
@@ -112,8 +110,6 @@ namespace Spine
             }
             return index;
         }
-
-        public Slot FindSlot(string slotName) => _slots[FindSlotIndex(slotName)];
 
         public Bone FindBone(string boneName)
         {

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction call) => _listeners.Remove(call);
 
-        public void RemoveAllListeners() => _listeners.Clear();
-
         /// <summary>Calls a snapshot of the listeners, so a listener may add or remove listeners.</summary>
         public void Invoke()
         {
@@ -34,8 +32,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
 
         public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-
-        public void RemoveAllListeners() => _listeners.Clear();
 
         public void Invoke(T0 arg0)
         {

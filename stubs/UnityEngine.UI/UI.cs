@@ -9,8 +9,6 @@ namespace UnityEngine.UI
     {
         [field: SerializeField] public virtual Color color { get; set; } = Color.white;
 
-        [field: SerializeField] public bool raycastTarget { get; set; } = true;
-
         public RectTransform rectTransform => GetComponent<RectTransform>();
     }
 
@@ -23,8 +21,6 @@ namespace UnityEngine.UI
         [field: SerializeField] public virtual string text { get; set; } = "";
 
         [field: SerializeField] public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
-
-        [field: SerializeField] public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic

@@ -9,17 +9,6 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-    }
-
     public static class Application
     {
         private static string _persistentDataPath;
@@ -35,11 +24,6 @@ namespace UnityEngine
             }
             set => _persistentDataPath = value;
         }
-
-        public static string dataPath => AppContext.BaseDirectory;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static int targetFrameRate { get; set; } = -1;
 
         public static event Action quitting;
 
@@ -62,7 +46,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("WARNING: " + message);
         public static void LogError(object message) => Console.WriteLine("ERROR: " + message);
         public static void LogException(Exception exception) => LogError(exception);
     }
@@ -99,17 +82,5 @@ namespace UnityEngine
         public static string ToJson(object obj) => ToJson(obj, false);
         public static string ToJson(object obj, bool prettyPrint) => obj is null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? _pretty : _compact);
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, _compact);
-        public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, _compact);
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            FieldInfo[] fields = Serialized.Fields(objectToOverwrite.GetType(), true);
-            using JsonDocument document = JsonDocument.Parse(json);
-            foreach (JsonProperty p in document.RootElement.EnumerateObject())
-            {
-                FieldInfo f = Array.Find(fields, x => x.Name == p.Name);
-                f?.SetValue(objectToOverwrite, p.Value.Deserialize(f.FieldType, _compact));
-            }
-        }
     }
 }

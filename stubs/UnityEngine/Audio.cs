@@ -11,7 +11,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private float _delay = -1f;
-        private bool _paused;
 
         public AudioClip clip { get; set; }
 
@@ -26,25 +25,21 @@ namespace UnityEngine
 
         /// <summary>True from the end of the delay until the clip's length has passed (or while looping).
         /// Counted in unscaled time: a paused game (timeScale 0) does not pause sound.</summary>
-        public bool isPlaying => _delay == 0f && !_paused && clip != null;
+        public bool isPlaying => _delay == 0f && clip != null;
 
         public void Play() => PlayDelayed(0f);
 
         public void PlayDelayed(float delay)
         {
             _delay = delay;
-            _paused = false;
             time = 0f;
         }
 
         public void Stop()
         {
             _delay = -1f;
-            _paused = false;
             time = 0f;
         }
-
-        public void Pause() => _paused = true;
 
         private void Awake()
         {
@@ -56,7 +51,7 @@ namespace UnityEngine
 
         private void Update()
         {
-            if (_delay < 0f || _paused)
+            if (_delay < 0f)
             {
                 return;
             }

@@ -21,7 +21,6 @@ namespace UnityEngine
     {
         private static readonly List<Coroutine> _running = new List<Coroutine>();
         internal readonly MonoBehaviour _owner;
-        internal readonly IEnumerator _routine;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         private object _wait;
         private int _readyFrame;
@@ -31,7 +30,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            _routine = routine;
             _stack.Push(routine);
             owner._coroutines.Add(this);
             _running.Add(this);

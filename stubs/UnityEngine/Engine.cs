@@ -92,7 +92,6 @@ namespace UnityEngine
             Input.Reset();
             Time.Reset();
             Resources.Reset();
-            SceneManager.Reset();
         }
 
         /// <summary>Sends OnApplicationFocus(hasFocus) and OnApplicationPause(!hasFocus) to active MonoBehaviours.</summary>
@@ -285,8 +284,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float fixedDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
@@ -295,15 +292,13 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            fixedDeltaTime = deltaTime;
             time += deltaTime;
             unscaledTime += dt;
-            realtimeSinceStartup = unscaledTime;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedDeltaTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
         }
@@ -318,13 +313,7 @@ namespace UnityEngine
         private static bool _tap;
 
         public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
-        public static bool GetKey(KeyCode key) => _keys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => _keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => button == 0 && _tap;
-        public static bool GetMouseButton(int button) => button == 0 && _tap;
-        public static bool GetMouseButtonUp(int button) => button == 0 && _tap;
-        public static int touchCount => _tap ? 1 : 0;
-        public static Vector3 mousePosition => Vector3.zero;
 
         internal static void BeginFrame()
         {
@@ -350,16 +339,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Mouse0 = 323,
     }
 }

@@ -12,18 +12,8 @@ namespace UnityEngine
         internal bool _asset;
         internal bool _dontDestroy;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, Engine._assetDepth > 0)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components)
-                AddComponent(type);
         }
 
         /// <summary>A prefab asset lives outside the scene: no messages, not found by Find*.</summary>
@@ -90,8 +80,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponents(Type type) => _components.FindAll(type.IsInstanceOfType).ToArray();
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -116,37 +104,11 @@ namespace UnityEngine
                 child._gameObject.CollectInChildren(result, includeInactive);
         }
 
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (Transform t = _transform; t is not null; t = t._parent)
-                if (includeInactive || t._gameObject.activeInHierarchy)
-                    foreach (Component c in t._gameObject._components)
-                        if (c is T found)
-                            return found;
-            return default;
-        }
-
         /// <summary>Calls the method by name (private or inherited) on every component, enabled or not.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Engine.SendToAll(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError($"BroadcastMessage {methodName} has no receiver!");
-        }
-
-        private bool Broadcast(string methodName, object parameter)
-        {
-            bool received = Engine.SendToAll(this, methodName, parameter);
-            foreach (Transform child in _transform._children.ToArray())
-                received |= child._gameObject.Broadcast(methodName, parameter);
-            return received;
         }
     }
 }

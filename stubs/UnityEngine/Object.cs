@@ -25,8 +25,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => _id;
-
         public override string ToString() => $"{name} ({GetType().FullName})";
         public override bool Equals(object other) => other is Object o ? this == o : other is null && _destroyed;
         public override int GetHashCode() => _id;
@@ -52,13 +50,9 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Serialized.Instantiate(original, null, true);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Serialized.Instantiate(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Serialized.Instantiate(original, parent, worldPositionStays);
-        public static Object Instantiate(Object original) => Serialized.Instantiate(original, null, true);
-        public static Object Instantiate(Object original, Transform parent) => Serialized.Instantiate(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Serialized.Instantiate(original, parent, instantiateInWorldSpace);
 
-        /// <summary>Destroys at the end of the frame (or t seconds of scaled time later).</summary>
+        /// <summary>Destroys at the end of the frame.</summary>
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => Engine.QueueDestroy(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
@@ -104,20 +98,12 @@ namespace UnityEngine
 
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject?._transform;
-        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
 
         public bool CompareTag(string tag) => _gameObject.CompareTag(tag);
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public Component[] GetComponents(Type type) => _gameObject.GetComponents(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => _gameObject.GetComponentInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _gameObject.SendMessage(methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => _gameObject.SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _gameObject.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component
@@ -136,8 +122,6 @@ namespace UnityEngine
                     Engine.Refresh(this);
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && _gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -157,20 +141,10 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine is not null && routine._owner == this)
-                routine.Stop();
-        }
-
-        public void StopCoroutine(IEnumerator routine) => _coroutines.Find(c => c._routine == routine)?.Stop();
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in _coroutines.ToArray())
                 c.Stop();
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

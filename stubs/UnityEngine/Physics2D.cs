@@ -45,32 +45,19 @@ namespace UnityEngine
         [field: SerializeField] public Vector2 offset { get; set; }
 
         [field: SerializeField] public bool isTrigger { get; set; }
-
-        /// <summary>World box around the shape (transform scale and rotation ignored).</summary>
-        public Bounds bounds => new Bounds(transform.position + (Vector3)offset, (Vector3)ShapeSize);
-
-        internal virtual Vector2 ShapeSize => Vector2.zero;
     }
 
     public class CircleCollider2D : Collider2D
     {
-        [field: SerializeField] public float radius { get; set; } = 0.5f;
-
-        internal override Vector2 ShapeSize => Vector2.one * (radius * 2f);
     }
 
     public class BoxCollider2D : Collider2D
     {
-        [field: SerializeField] public Vector2 size { get; set; } = Vector2.one;
-
-        internal override Vector2 ShapeSize => size;
     }
 
     public class CapsuleCollider2D : Collider2D
     {
         [field: SerializeField] public Vector2 size { get; set; } = Vector2.one;
-
-        internal override Vector2 ShapeSize => size;
     }
 
     public struct ContactPoint2D
@@ -96,8 +83,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public Collider2D collider => gameObject.GetComponent<Collider2D>();
-
         public ContactPoint2D[] contacts { get; }
     }
 
@@ -111,10 +96,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default;
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default;
-
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default;
     }
 

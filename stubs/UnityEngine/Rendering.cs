@@ -5,14 +5,8 @@ namespace UnityEngine
     public enum TextAnchor
     {
         UpperLeft,
-        UpperCenter,
-        UpperRight,
         MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleRight
     }
 
     public class Camera : Behaviour
@@ -21,8 +15,6 @@ namespace UnityEngine
         public static Camera main => FindObjectOfType<Camera>() ?? new GameObject("Main Camera").AddComponent<Camera>();
 
         [field: SerializeField] public float aspect { get; set; } = 16f / 9f;
-
-        [field: SerializeField] public float orthographicSize { get; set; } = 5f;
     }
 
     public class Renderer : Component
@@ -30,10 +22,6 @@ namespace UnityEngine
         [field: SerializeField] public bool enabled { get; set; } = true;
 
         [field: SerializeField] public int sortingOrder { get; set; }
-
-        [field: SerializeField] public string sortingLayerName { get; set; } = "Default";
-
-        public Material material { get; set; }
 
         /// <summary>A one-unit square scaled by the transform, centred on it (there is no mesh or sprite art).</summary>
         public Bounds bounds
@@ -49,10 +37,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         [field: SerializeField] public Color color { get; set; } = Color.white;
-
-        public Sprite sprite { get; set; }
-
-        [field: SerializeField] public bool flipX { get; set; }
     }
 
     public class MeshRenderer : Renderer
@@ -65,21 +49,13 @@ namespace UnityEngine
 
     public class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
     {
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
         internal Material()
         {
         }
-
-        public Shader shader { get; set; }
     }
 
     public class Light : Behaviour
@@ -91,10 +67,5 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-
-        public void Stop() => isPlaying = false;
     }
 }

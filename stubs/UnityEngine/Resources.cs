@@ -8,26 +8,15 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly string _text;
-        private readonly byte[] _bytes;
 
-        public TextAsset() : this("")
-        {
-        }
-
-        public TextAsset(string text) : this(text, System.Text.Encoding.UTF8.GetBytes(text))
-        {
-        }
-
-        private TextAsset(string text, byte[] bytes)
+        public TextAsset(string text)
         {
             _text = text;
-            _bytes = bytes;
         }
 
         public string text => _text;
-        public byte[] bytes => _bytes;
 
-        internal static TextAsset Read(string file) => new TextAsset(File.ReadAllText(file), File.ReadAllBytes(file));
+        internal static TextAsset Read(string file) => new TextAsset(File.ReadAllText(file));
     }
 
     public static class Resources

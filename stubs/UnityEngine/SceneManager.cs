@@ -4,15 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         private static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
-        private static string _active = "";
 
         /// <summary>Host: build creates the scene's root objects.</summary>
         public static void RegisterScene(string name, Action build) => _scenes[name] = build;
@@ -28,16 +22,11 @@ namespace UnityEngine.SceneManagement
             Engine.Post(() =>
             {
                 Engine.UnloadScene();
-                _active = sceneName;
                 build();
                 operation.progress = 1f;
                 operation.isDone = true;
             });
             return operation;
         }
-
-        public static Scene GetActiveScene() => new Scene { name = _active };
-
-        internal static void Reset() => _active = "";
     }
 }

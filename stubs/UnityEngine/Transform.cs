@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent is null ? this : _parent.root;
-        public int childCount => _children.Count;
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Vector3 position
@@ -28,14 +27,12 @@ namespace UnityEngine
         }
 
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
-        public Vector3 localEulerAngles { get => _localEuler; set => _localEuler = value; }
         public Vector3 eulerAngles
         {
             get => _parent is null ? _localEuler : _parent.eulerAngles + _localEuler;
             set => _localEuler = _parent is null ? value : value - _parent.eulerAngles;
         }
 
-        public Quaternion localRotation { get => Quaternion.Euler(_localEuler); set => _localEuler = value.eulerAngles; }
         public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
 
         public void Rotate(Vector3 eulers) => _localEuler += eulers;
@@ -75,25 +72,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => _children[index];
 
-        /// <summary>Finds a child by name; "a/b" descends.</summary>
-        public Transform Find(string n)
-        {
-            Transform current = this;
-            foreach (string part in n.Split('/'))
-            {
-                current = current._children.Find(c => c.name == part);
-                if (current is null)
-                    return null;
-            }
-            return current;
-        }
-
-        public void SetAsLastSibling()
-        {
-            _parent?._children.Remove(this);
-            _parent?._children.Add(this);
-        }
-
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
         internal virtual void CopyFrom(Transform source)
@@ -109,7 +87,6 @@ namespace UnityEngine
         public enum Axis
         {
             Horizontal = 0,
-            Vertical = 1,
         }
 
         internal RectTransform()

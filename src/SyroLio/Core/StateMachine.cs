@@ -18,14 +18,13 @@ namespace SyroLio.Core
 
         public event Action<StateMachine> Changed;
 
-        public T ApplyState<T>(params object[] args) where T : StateCommand
+        public void ApplyState<T>(params object[] args) where T : StateCommand
         {
             State?.Release();
             var state = _container.GameObject.AddComponent<T>();
             State = state;
             Changed?.Invoke(this);
             state.Begin(this, null, args);
-            return state;
         }
 
         /// <summary>Starts a command beside the current state; the state releases it when it goes.</summary>

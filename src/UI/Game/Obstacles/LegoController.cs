@@ -10,11 +10,8 @@ namespace RBR.UI.Game.Obstacles
     {
         private static readonly Color[] TypeColors = { Color.red, Color.blue, Color.yellow };
 
-        public LegoType Type;
-
         public void UpdateLegoType(LegoType type)
         {
-            Type = type;
             GetComponent<SpriteRenderer>().color = TypeColors[(int)type];
         }
 

@@ -25,15 +25,7 @@ namespace Assets.Source.SyroLio.AdsService
         public void ShowRewardedVideoAd()
         {
             // A video that is not ready answers Failed.
-            Advertisement.Show(REWARDED_VIDEO, new ShowOptions { resultCallback = OnShowResult });
-        }
-
-        private void OnShowResult(ShowResult result)
-        {
-            if (AdShowResult != null)
-            {
-                AdShowResult(result);
-            }
+            Advertisement.Show(REWARDED_VIDEO, new ShowOptions { resultCallback = result => AdShowResult?.Invoke(result) });
         }
     }
 }

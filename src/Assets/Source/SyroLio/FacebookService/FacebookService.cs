@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Facebook.Unity;
 using SyroLio.Core;
@@ -68,10 +67,7 @@ namespace Assets.Source.SyroLio.FacebookService
                         {
                             Id = (string) entry["id"],
                             From = ToUser(entry["from"]),
-                            To = ToUser(entry["to"]),
-                            CreatedTime = Convert.ToDateTime(entry["created_time"], CultureInfo.InvariantCulture),
-                            Data = (string) entry["data"],
-                            Message = (string) entry["message"]
+                            Data = (string) entry["data"]
                         };
                         model.Profile.FacebookRequests.Add(request);
                         FB.API(request.Id, HttpMethod.DELETE, LogResult);

@@ -81,10 +81,7 @@ namespace Assets.Source.SyroLio.InAppService
         {
             var onDone = _onPurchaseDone;
             _onPurchaseDone = null;
-            if (onDone != null)
-            {
-                onDone(paid);
-            }
+            onDone?.Invoke(paid);
         }
     }
 }

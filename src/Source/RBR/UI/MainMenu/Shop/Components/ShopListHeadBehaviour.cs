@@ -1,4 +1,3 @@
-using RBR;
 using RBR.UI;
 using RBR.UI.MainMenu.Shop;
 using RBR.UI.MainMenu.Shop.ShopListItem;
