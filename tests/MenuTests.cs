@@ -171,21 +171,15 @@ namespace RBR.Tests
 		}
 
 		[Fact]
-		public void AnUnpaidCoinPackGivesNoCoins()
+		public void ACoinPackCreditsItsCoinsOnlyWhenPaid()
 		{
 			var model = TestGame.BootToMenu();
 			TestGame.Do("click CoinsShop");
 			TestGame.Do("click coins_small", 1f);
 			Assert.Equal(1000, Me().Coins);
 			Assert.Equal(1000, model.Profile.Coins);
-		}
 
-		[Fact]
-		public void APaidCoinPackCreditsItsCoins()
-		{
-			TestGame.BootToMenu();
 			StandardPurchasingModule.TestPurchasesSucceed = true;
-			TestGame.Do("click CoinsShop");
 			TestGame.Do("click coins_medium", 1f);
 			Assert.Equal(4000, Me().Coins);
 			Assert.Equal("4000", TestGame.Text("coins").text);
