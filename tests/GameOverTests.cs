@@ -31,7 +31,7 @@ namespace RBR.Tests
 			TestGame.Do("focus off");
 			Assert.True(scene.View.PausePopUp.gameObject.activeInHierarchy);
 			Assert.Equal(0f, Time.timeScale);
-			Assert.Contains("Run 500 (reward 50)", TestGame.Screen());
+			Assert.Contains("Run 500", TestGame.Screen());
 			float x = unit.transform.position.x;
 			TestGame.Do("wait 2");
 			Assert.Equal(x, unit.transform.position.x);
@@ -69,7 +69,7 @@ namespace RBR.Tests
 			TestGame.Do("click CancelButton");
 			Assert.Contains("You collected 1 coins", TestGame.Screen());
 			TestGame.Do("click CancelButton");
-			Assert.Contains("Jump 20 (reward 50)", TestGame.Screen());
+			Assert.Contains("Jump 20", TestGame.Screen());
 			TestGame.Do("click CloseButton");
 			TestGame.Do("click BackToMenuButton", 1f);
 
@@ -167,7 +167,7 @@ namespace RBR.Tests
 			TestGame.Do("click PlayAgainButton");
 			TestGame.Do("click remindLaterButton", 2f);
 			TestGame.Do("focus off");
-			Assert.Contains("Run 1000 (reward 100)", TestGame.Screen());
+			Assert.Contains("Run 1000", TestGame.Screen());
 		}
 	}
 }

@@ -52,6 +52,19 @@ namespace RBR.Tests
 		}
 
 		[Fact]
+		public void AReopenedPopUpKeepsItsChoicePastTheCancelledSearchsMinute()
+		{
+			TestGame.BootToMenu();
+			TestGame.Do("click MultiPlayer");
+			TestGame.Do("click RandomPlayer", 40f);
+			TestGame.Do("click Cancel");
+			TestGame.Do("click MultiPlayer", 25f);
+
+			Assert.Equal("You can invite friend to join your run or search for random opponent", TestGame.Text("MessageText").text);
+			Assert.Contains("RandomPlayer InviteFriend", TestGame.Screen());
+		}
+
+		[Fact]
 		public void InvitingAFriendLogsInToFacebookAndInvitesThemToAPrivateRoom()
 		{
 			var model = TestGame.BootToMenu();

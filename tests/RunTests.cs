@@ -221,6 +221,22 @@ namespace RBR.Tests
 		}
 
 		[Fact]
+		public void ThePowerUpBarShowsWhileAPowerUpIsHeldAndHidesAfterIt()
+		{
+			var scene = StartRun();
+			TestGame.Do("wait 1.5");
+			Assert.False(scene.View.PowerUpProgress.gameObject.activeSelf);
+
+			PickUp(scene, PowerUpType.Magnet);
+			Engine.Run(1f);
+			Assert.True(scene.View.PowerUpProgress.gameObject.activeSelf);
+			Assert.InRange(scene.View.PowerUpProgress.PowerUpImage.fillAmount, 0.6f, 0.7f);
+
+			Engine.Run(2.5f);
+			Assert.False(scene.View.PowerUpProgress.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void TheCrusherBreaksObstaclesInsteadOfDying()
 		{
 			var scene = StartRun();

@@ -2,7 +2,10 @@ using SyroLio.Core;
 
 namespace SyroLio.UI
 {
-    /// <summary>A view of an observable model: OnModelChanged runs on the update after the model is set or changed.</summary>
+    /// <summary>
+    /// A view of an observable model: OnModelChanged runs on the update after the model is set, and
+    /// when the model reports a change, also while the view is hidden.
+    /// </summary>
     public abstract class UIViewWithModel<TModel> : UIView, Observer where TModel : Observable
     {
         private TModel _model;
@@ -22,7 +25,8 @@ namespace SyroLio.UI
 
         void Observer.OnObjectChanged(Observable observable)
         {
-            _modelChanged = true;
+            _modelChanged = false;
+            OnModelChanged();
         }
 
         protected override void OnUpdate()

@@ -26,7 +26,7 @@ namespace RBR.UI.Game.Missions
                 {
                     CurrentMissionsData.Add(new MissionsItemData
                     {
-                        Level = data.Level, TargetValue = data.TargetValue, Reward = data.Reward, MissionType = status.MissionType
+                        Level = data.Level, TargetValue = data.TargetValue, MissionType = status.MissionType
                     });
                 }
             }

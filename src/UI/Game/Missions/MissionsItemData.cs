@@ -10,7 +10,6 @@ namespace RBR.UI.Game.Missions
     {
         public Level Level;
         public int TargetValue;
-        public int Reward;
 
         [NonSerialized] public MissionType MissionType;
         [NonSerialized] public int FinalValue;

@@ -77,6 +77,7 @@ namespace RBR.UI.MainMenu.Multiplayer
 			View.AcceptOrDeclineComponent.Close.onClick.RemoveListener(Close);
 			View.GameUnavailableComponent.NewGame.onClick.RemoveListener(OnSearchRandomClicked);
 			View.GameUnavailableComponent.Later.onClick.RemoveListener(Close);
+			UnscheduleUpdate();
 			// A join that is still running is failed, so its responders do not load a scene after
 			// the pop-up has closed.
 			if (_joinCommand != null)

@@ -19,7 +19,7 @@ namespace RBR.UI.Game.Missions.Components
         public void Setup(MissionsItemData data)
         {
             Data = data;
-            _description.text = string.Format("{0} {1} (reward {2})", data.MissionType, data.TargetValue, data.Reward);
+            _description.text = string.Format("{0} {1}", data.MissionType, data.TargetValue);
             ShowScore(0);
         }
 
