@@ -146,7 +146,7 @@ namespace RBR.Example
 		}
 
 		/// <summary>
-		/// A runner: its coin magnet and stroller pieces are hidden children until a power-up shows them.
+		/// A runner: its coin magnet, stroller pieces and stroller are hidden children until a power-up shows them.
 		/// </summary>
 		private static GameObject Unit(string name)
 		{
@@ -158,6 +158,7 @@ namespace RBR.Example
 			view.CoinMagnet.SetActive(false);
 			view.StrollerPieces.AddComponent<StrollerPiecesBehaviour>();
 			view.StrollerPieces.SetActive(false);
+			view.StrollerAnimation.gameObject.SetActive(false);
 			return unit;
 		}
 
@@ -235,7 +236,8 @@ namespace RBR.Example
 		}
 
 		/// <summary>
-		/// The runner touches the nearest object with the tag (one whose collider is on), as the physics engine would report it.
+		/// The runner touches the nearest object with the tag (one whose collider is on and that is not scaled to nothing), as
+		/// the physics engine would report it.
 		/// </summary>
 		private static string Hit(string tag)
 		{
@@ -244,7 +246,8 @@ namespace RBR.Example
 			var unit = scene.View.Unit;
 			float x = unit.transform.position.x;
 			var target = Object.FindObjectsOfType<Transform>()
-				.Where(t => t.gameObject.activeInHierarchy && t.CompareTag(tag) && t.GetComponent<Collider2D>()?.enabled != false)
+				.Where(t => t.gameObject.activeInHierarchy && t.CompareTag(tag) && t.GetComponent<Collider2D>()?.enabled != false
+					&& t.localScale != Vector3.zero)
 				.OrderBy(t => Math.Abs(t.position.x - x)).FirstOrDefault();
 			if (tag == "Ground" || tag == "Platform")
 			{
@@ -252,6 +255,7 @@ namespace RBR.Example
 				{
 					// The ground's origin lies above the runner's; a platform's below it.
 					var go = new GameObject(tag) { tag = tag };
+					go.AddComponent<BoxCollider2D>();
 					go.transform.position = unit.transform.position + new Vector3(0, tag == "Ground" ? 1f : -1f, 0);
 					target = go.transform;
 				}

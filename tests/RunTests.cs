@@ -99,6 +99,7 @@ namespace RBR.Tests
 				var unit = scene.View.Unit;
 				Assert.IsType<GamePlayAnimationState>(scene.StateMachine.State);
 				Assert.IsType<UnitStartState>(unit.StateMachine.State);
+				Assert.False(unit.View.StrollerAnimation.gameObject.activeSelf);
 
 				TestGame.Do("wait 2");
 				Assert.IsType<GamePlayState>(scene.StateMachine.State);
@@ -113,6 +114,13 @@ namespace RBR.Tests
 				HitNext("Coin");
 				Assert.Equal(1, scene.Model.Coins);
 				Assert.Equal("1", TestGame.Text("Coins").text);
+
+				// A collected coin shrinks to nothing and can't be touched again: no set holds more than five.
+				for (var i = 0; i < 8; i++)
+				{
+					TestGame.Do("hit Coin", 0.05f);
+				}
+				Assert.InRange(scene.Model.Coins, 2, 5);
 
 				// Past the first rockets and planes of this level: both fly and are dodged.
 				int sets = Math.Max(scene.Model.RocketSequence.FindIndex(i => i > 0), scene.Model.PlaneSequence.FindIndex(i => i > 0)) + 2;
@@ -149,19 +157,21 @@ namespace RBR.Tests
 		public void TapJumpsFromTheGroundThenOnceMoreInTheAirUntilTheGroundIsTouchedAgain()
 		{
 			var scene = StartRun();
+			var unit = scene.View.Unit;
 			TestGame.Do("wait 1.5");
 
-			// The tap lands on the frame after the contact, while the runner stands on the ground.
-			Host.Execute("hit Ground");
-			TestGame.Do("tap");
-			TestGame.Do("tap");
-			TestGame.Do("tap");
+			// As at the prompt: the runner lands, stays on the ground, and each tap comes a little later.
+			TestGame.Do("hit Ground");
+			Assert.IsType<UnitRunState>(unit.StateMachine.State);
+			TestGame.Do("tap", 0.2f);
+			TestGame.Do("tap", 0.2f);
+			TestGame.Do("tap", 0.2f);
 			Assert.Equal(2, scene.Model.Jumps);
 
-			TestGame.Do("hit Ground", 0f);
+			TestGame.Do("hit Ground");
 			TestGame.Do("tap");
 			Assert.Equal(3, scene.Model.Jumps);
-			Assert.IsType<UnitJumpState>(scene.View.Unit.StateMachine.State);
+			Assert.IsType<UnitJumpState>(unit.StateMachine.State);
 		}
 
 		[Fact]

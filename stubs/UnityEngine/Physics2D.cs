@@ -1,6 +1,8 @@
-// Stand-in for Unity's 2D physics: bodies move by their velocity each fixed step; no collision solving, rays hit nothing, and the host delivers collisions and triggers.
+// Stand-in for Unity's 2D physics: bodies move by their velocity each fixed step; no collision solving: the host delivers
+// collisions and triggers, and a body it reports touching a collider stands on it (rays down hit it) until it moves up.
 // Settings Unity serializes carry [SerializeField] (on the backing field), so Instantiate copies them.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -12,6 +14,11 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
+        internal static readonly List<Rigidbody2D> Standing = new List<Rigidbody2D>();
+
+        internal Collider2D ground;
+        internal float groundY;
+
         public Vector2 velocity { get; set; }
 
         [field: SerializeField] public float gravityScale { get; set; } = 1f;
@@ -27,8 +34,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One physics step moves the body by its velocity. There is no gravity and no ground here: the game's
-        /// code sets the velocity, and the host delivers landings and hits.
+        /// One physics step moves the body by its velocity. There is no gravity: the game's code sets the velocity,
+        /// and the host delivers landings and hits. A standing body leaves its ground when it moves up, and does not
+        /// sink below it before that.
         /// </summary>
         private void FixedUpdate()
         {
@@ -37,6 +45,26 @@ namespace UnityEngine
                 return;
             }
             transform.position += (Vector3)(velocity * Time.deltaTime);
+            if (ground != null && velocity.y > 0f)
+            {
+                ground = null;
+                Standing.Remove(this);
+            }
+            else if (ground != null && transform.position.y < groundY)
+            {
+                transform.position = new Vector3(transform.position.x, groundY, transform.position.z);
+            }
+        }
+
+        /// <summary>The host reported a contact: the body stands on that collider at the height it has now.</summary>
+        private void OnCollisionEnter2D(Collision2D collision)
+        {
+            ground = collision.gameObject.GetComponent<Collider2D>();
+            groundY = transform.position.y;
+            if (!Standing.Contains(this))
+            {
+                Standing.Add(this);
+            }
         }
     }
 
@@ -86,9 +114,14 @@ namespace UnityEngine
         public ContactPoint2D[] contacts { get; }
     }
 
-    /// <summary>A ray result; rays hit nothing here, so it converts to false.</summary>
+    /// <summary>A ray result; it converts to false when the ray hit nothing.</summary>
     public struct RaycastHit2D
     {
+        internal RaycastHit2D(Collider2D collider)
+        {
+            this.collider = collider;
+        }
+
         public Collider2D collider { get; }
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
@@ -96,7 +129,14 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default;
+        /// <summary>A ray down hits the ground of the standing body nearest to it along x when that ground lies within the ray.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            Rigidbody2D.Standing.RemoveAll(body => body == null);
+            Rigidbody2D nearest = Rigidbody2D.Standing.OrderBy(body => System.Math.Abs(body.transform.position.x - origin.x)).FirstOrDefault();
+            bool hit = nearest != null && direction.y < 0f && origin.y >= nearest.groundY && origin.y - distance <= nearest.groundY;
+            return new RaycastHit2D(hit ? nearest.ground : null);
+        }
     }
 
     public struct LayerMask
