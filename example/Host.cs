@@ -42,12 +42,17 @@ namespace RBR.Example
 		private static string _opponentPlayFabId;
 
 		/// <summary>
-		/// Fills the scene and prefab registries as the project's scenes and prefabs would, then loads Splash.
+		/// Fills the scene and prefab registries as the project's scenes and prefabs would, then loads Splash. With keepServer,
+		/// the game's server keeps its accounts in the data folder's server.json from one start to the next.
 		/// </summary>
-		public static void Boot(string dataFolder)
+		public static void Boot(string dataFolder, bool keepServer = false)
 		{
 			Directory.CreateDirectory(dataFolder);
 			Application.persistentDataPath = dataFolder;
+			if (keepServer)
+			{
+				PlayFabTitle.Open(Path.Combine(dataFolder, "server.json"));
+			}
 			Engine.InactivePlaceholderTypes.Add(typeof(UIPopUpController));
 			Engine.InactivePlaceholderTypes.Add(typeof(MultiplayerPopUpComponent));
 			Engine.InactivePlaceholderTypes.Add(typeof(GameOverComponent));
@@ -76,7 +81,8 @@ namespace RBR.Example
 			Prefab("UI/WaitingPopUp", "Untagged", typeof(WaitingPopUpController));
 			Resources.RegisterPrefab("UI/ProfilePopUp", ProfilePopUp);
 
-			_opponentPlayFabId = PlayFabTitle.AddPlayer("Rival", new Dictionary<string, string> { { "EquippedBodyType", "Girl" }, { "EquippedHeadType", "Standard" } });
+			_opponentPlayFabId = PlayFabTitle.Players.FirstOrDefault(player => player.DisplayName == "Rival")?.PlayFabId
+				?? PlayFabTitle.AddPlayer("Rival", new Dictionary<string, string> { { "EquippedBodyType", "Girl" }, { "EquippedHeadType", "Standard" } });
 			SceneManager.LoadScene("Splash");
 		}
 

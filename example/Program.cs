@@ -13,7 +13,7 @@ namespace RBR.Example
 
 		public static void Main(string[] args)
 		{
-			Host.Boot(args.Length > 0 ? args[0] : Path.Combine(Environment.CurrentDirectory, "save"));
+			Host.Boot(args.Length > 0 ? args[0] : Path.Combine(Environment.CurrentDirectory, "save"), keepServer: true);
 			var lines = new BlockingCollection<string>();
 			new Thread(() =>
 			{

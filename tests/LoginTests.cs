@@ -18,13 +18,14 @@ namespace RBR.Tests
 {
 	public class LoginTests
 	{
-		/// <summary>Starts the program again on the same save folder; the server keeps its accounts.</summary>
+		/// <summary>Starts the program again on the same save folder; the server reads its accounts from there.</summary>
 		private static void Restart()
 		{
 			Engine.Reset();
+			PlayFabTitle.Reset();
 			PhotonRemotePlayer.Reset();
 			FacebookStandIn.Reset();
-			Host.Boot(TestGame.SaveFolder);
+			Host.Boot(TestGame.SaveFolder, true);
 		}
 
 		/// <summary>An account that signed up on another device.</summary>
@@ -48,13 +49,12 @@ namespace RBR.Tests
 		}
 
 		[Fact]
-		public void StartShowsTheDisclaimerThenTheLoginFormWithTheSavedLogin()
+		public void TheNextStartShowsTheDisclaimerThenTheSavedLoginWhichReachesTheSameCoinsAndItems()
 		{
-			TestGame.Boot();
-			AddAccount("Hero", "secret1");
-			TestGame.Do("type NicknameInput Hero");
-			TestGame.Do("type PasswordInput secret1");
-			TestGame.Do("click LoginWithEmail", 8f);
+			TestGame.Boot(true);
+			Register("Hero", "h@mail.com", "secret1", "secret1");
+			Engine.Run(8f);
+			BuyAndEquipBiker();
 			Assert.Contains("Nickname=\"Hero\"", File.ReadAllText(Path.Combine(TestGame.SaveFolder, AppModel.FILE_NAME)));
 
 			Restart();
@@ -69,6 +69,7 @@ namespace RBR.Tests
 
 			TestGame.Do("click LoginWithEmail", 8f);
 			Assert.NotNull(TestGame.Find<MainMenuSceneController>());
+			AssertKeptBiker("Hero");
 		}
 
 		[Fact]
@@ -103,20 +104,31 @@ namespace RBR.Tests
 		[Fact]
 		public void AReturningGuestGetsCoinsItemsAndOutfitFromTheServer()
 		{
-			var model = TestGame.BootToMenu();
-			TestGame.Do("click Shop", 1f);
-			TestGame.Do("click Biker");
-			TestGame.Do("click BuyButton", 1f);
-			TestGame.Do("click EquipButton", 1f);
-			string id = model.Profile.Id;
+			var model = TestGame.BootToMenu(true);
+			BuyAndEquipBiker();
 			File.Delete(Path.Combine(TestGame.SaveFolder, AppModel.FILE_NAME));
 
 			Restart();
 			Engine.Run(4f);
 			TestGame.Do("click PlayAsGuest", 8f);
 
-			model = AppController.Instance.Model;
-			Assert.Equal(id, model.Profile.Id);
+			AssertKeptBiker(model.Profile.Name);
+		}
+
+		private static void BuyAndEquipBiker()
+		{
+			TestGame.Do("click Shop", 1f);
+			TestGame.Do("click Biker");
+			TestGame.Do("click BuyButton", 1f);
+			TestGame.Do("click EquipButton", 1f);
+		}
+
+		/// <summary>The player of that name is back with the coins left after buying the Biker outfit, and wears it.</summary>
+		private static void AssertKeptBiker(string name)
+		{
+			var model = AppController.Instance.Model;
+			Assert.Equal(name, model.Profile.Name);
+			Assert.Single(PlayFabTitle.Players, p => p.DisplayName == name);
 			Assert.Equal(700, model.Profile.Coins);
 			Assert.Contains("body_biker", model.Profile.UnlockedItemIds);
 			Assert.Equal(BodyType.Biker, model.Profile.EquippedBodyType);
@@ -192,7 +204,7 @@ namespace RBR.Tests
 		[Fact]
 		public void AReturningGuestWhoRegistersKeepsTheGuestAccount()
 		{
-			string guestId = TestGame.BootToMenu().Profile.Id;
+			string guestId = TestGame.BootToMenu(true).Profile.Id;
 			Restart();
 			Engine.Run(4f);
 			TestGame.Do("click PlayAsGuest", 8f);

@@ -25,7 +25,8 @@ namespace RBR.Tests
 
 		public static string SaveFolder { get; private set; }
 
-		public static void Boot()
+		/// <summary>With keepServer, as the example starts: the server keeps its accounts in the save folder.</summary>
+		public static void Boot(bool keepServer = false)
 		{
 			Engine.Reset();
 			PlayFabTitle.Reset();
@@ -36,7 +37,7 @@ namespace RBR.Tests
 			SaveFolder = Path.Combine(Path.GetTempPath(), "rbr-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(SaveFolder);
 			File.WriteAllText(Path.Combine(SaveFolder, AppModel.FILE_NAME), DefaultModel);
-			Host.Boot(SaveFolder);
+			Host.Boot(SaveFolder, keepServer);
 			Engine.Run(4f);
 		}
 
@@ -49,9 +50,9 @@ namespace RBR.Tests
 		}
 
 		/// <summary>Boots and plays as a guest up to the main menu.</summary>
-		public static AppModel BootToMenu()
+		public static AppModel BootToMenu(bool keepServer = false)
 		{
-			Boot();
+			Boot(keepServer);
 			Do("click PlayAsGuest", 8f);
 			return AppController.Instance.Model;
 		}

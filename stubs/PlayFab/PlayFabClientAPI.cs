@@ -448,7 +448,10 @@ namespace PlayFab
 
 		// The title's side
 
-		/// <summary>Runs the call on the next frame; a failed check answers with its error instead of the result.</summary>
+		/// <summary>
+		/// Runs the call on the next frame; a failed check answers with its error instead of the result, and a call that
+		/// changed an account has the title write its file.
+		/// </summary>
 		private static void Call<TResult>(Action<TResult> resultCallback, Action<PlayFabError> errorCallback,
 			object customData, Func<TResult> handle, [CallerMemberName] string api = null)
 			where TResult : PlayFabResultCommon
@@ -474,6 +477,7 @@ namespace PlayFab
 					return;
 				}
 
+				PlayFabTitle.Save();
 				result.CustomData = customData;
 				resultCallback?.Invoke(result);
 			});

@@ -1,10 +1,13 @@
-// Stand-in for the PlayFab client SDK (a game's server): an in-memory title. This file holds the title's state (accounts,
-// the signed-in session, and the catalog and title data read from Title.json) and the host/test extras; not an SDK type.
+// Stand-in for the PlayFab client SDK (a game's server): an in-memory title, whose accounts the host may keep in a file.
+// This file holds the title's state (accounts, the signed-in session, and the catalog and title data read from Title.json)
+// and the host/test extras; not an SDK type.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
 using PlayFab.ClientModels;
 
 namespace PlayFab
@@ -12,29 +15,30 @@ namespace PlayFab
 	/// <summary>One account of the title. Tests read it through PlayFabTitle.Players.</summary>
 	public sealed class PlayFabAccount
 	{
-		internal readonly Dictionary<string, int> Currencies = new Dictionary<string, int>();
-		internal readonly List<ItemInstance> Items = new List<ItemInstance>();
-		internal readonly Dictionary<string, UserDataRecord> Records = new Dictionary<string, UserDataRecord>();
-		internal readonly Dictionary<string, int> Stats = new Dictionary<string, int>();
-		internal readonly DateTime Created = DateTime.UtcNow;
-		internal string Password;
-		internal string Email;
-		internal uint DataVersion;
+		[JsonInclude] internal Dictionary<string, int> Currencies = new Dictionary<string, int>();
+		[JsonInclude] internal List<ItemInstance> Items = new List<ItemInstance>();
+		[JsonInclude] internal Dictionary<string, UserDataRecord> Records = new Dictionary<string, UserDataRecord>();
+		[JsonInclude] internal Dictionary<string, int> Stats = new Dictionary<string, int>();
+		[JsonInclude] internal DateTime Created = DateTime.UtcNow;
+		[JsonInclude] internal string Password;
+		[JsonInclude] internal string Email;
+		[JsonInclude] internal uint DataVersion;
 
+		[JsonConstructor]
 		internal PlayFabAccount(string playFabId)
 		{
 			PlayFabId = playFabId;
 		}
 
 		public string PlayFabId { get; }
-		public string DisplayName { get; internal set; }
-		public string Username { get; internal set; }
-		public string CustomId { get; internal set; }
-		public string FacebookId { get; internal set; }
-		public int Coins => Currencies.GetValueOrDefault(PlayFabTitle.CoinsCurrency);
-		public IEnumerable<string> Inventory => Items.Select(item => item.ItemId);
-		public IReadOnlyDictionary<string, string> Data => Records.ToDictionary(pair => pair.Key, pair => pair.Value.Value);
-		public IReadOnlyDictionary<string, int> Statistics => Stats;
+		[JsonInclude] public string DisplayName { get; internal set; }
+		[JsonInclude] public string Username { get; internal set; }
+		[JsonInclude] public string CustomId { get; internal set; }
+		[JsonInclude] public string FacebookId { get; internal set; }
+		[JsonIgnore] public int Coins => Currencies.GetValueOrDefault(PlayFabTitle.CoinsCurrency);
+		[JsonIgnore] public IEnumerable<string> Inventory => Items.Select(item => item.ItemId);
+		[JsonIgnore] public IReadOnlyDictionary<string, string> Data => Records.ToDictionary(pair => pair.Key, pair => pair.Value.Value);
+		[JsonIgnore] public IReadOnlyDictionary<string, int> Statistics => Stats;
 
 		internal void SetData(string key, string value, UserDataPermission permission)
 		{
@@ -52,6 +56,9 @@ namespace PlayFab
 		private static Dictionary<string, int> _startingBalance;
 		private static List<string> _startingInventory;
 		private static List<AggregationRule> _aggregation;
+		private static readonly JsonSerializerOptions _fileOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+		private static string _file;
+		private static string _saved;
 
 		/// <summary>The account this game client is signed in to, or null.</summary>
 		internal static PlayFabAccount Session;
@@ -66,13 +73,37 @@ namespace PlayFab
 
 		public static IReadOnlyList<PlayFabAccount> Players => _accounts;
 
-		/// <summary>Removes every account, signs out and reloads Title.json.</summary>
+		/// <summary>Removes every account, signs out, keeps the accounts in no file and reloads Title.json.</summary>
 		public static void Reset()
 		{
 			_accounts.Clear();
 			Session = null;
+			_file = null;
+			_saved = null;
 			_ids = new Random(1);
 			Load();
+		}
+
+		/// <summary>From now on the accounts are kept in that file, starting from those it holds.</summary>
+		public static void Open(string file)
+		{
+			_file = file;
+			if (File.Exists(file))
+			{
+				_saved = File.ReadAllText(file);
+				_accounts.AddRange(JsonSerializer.Deserialize<List<PlayFabAccount>>(_saved, _fileOptions));
+			}
+		}
+
+		/// <summary>Writes the accounts to the file named by Open, when they changed.</summary>
+		internal static void Save()
+		{
+			string accounts = _file == null ? null : JsonSerializer.Serialize(_accounts, _fileOptions);
+			if (accounts != _saved)
+			{
+				File.WriteAllText(_file, accounts);
+				_saved = accounts;
+			}
 		}
 
 		/// <summary>Creates another player's account with a display name and public player data; returns its PlayFabId.</summary>
@@ -148,10 +179,19 @@ namespace PlayFab
 			account.Stats[name] = value;
 		}
 
-		/// <summary>Sixteen hex digits, as PlayFab ids are; the sequence starts over on Reset so runs repeat.</summary>
+		/// <summary>
+		/// Sixteen hex digits, as PlayFab ids are; the sequence starts over on Reset so runs repeat, and skips the ids the
+		/// title already holds.
+		/// </summary>
 		internal static string NewId()
 		{
-			return _ids.NextInt64().ToString("X16");
+			string id;
+			do
+			{
+				id = _ids.NextInt64().ToString("X16");
+			}
+			while (_accounts.Any(account => account.PlayFabId == id || account.Items.Any(item => item.ItemInstanceId == id)));
+			return id;
 		}
 
 		/// <summary>
