@@ -297,6 +297,15 @@ namespace RBR.Tests
 			TestGame.Do("click Achievements");
 			var claimable = Object.FindObjectsOfType<AchivementsItemBehaviour>().Where(a => a.ClaimButton.gameObject.activeSelf).ToList();
 			Assert.Equal("2 stars", Assert.Single(claimable).Stars.text);
+
+			// Two claims before the server confirms the first: each level is recorded once.
+			model.Profile.StarsCount = 10;
+			TestGame.Do("back");
+			TestGame.Do("click Achievements");
+			RBR.Example.Host.Execute("click ClaimButton");
+			TestGame.Do("click ClaimButton", 1f);
+			Assert.Equal(new[] { Level.Level2, Level.Level3, Level.Level1 }, model.AchievementRewardsCollected);
+			Assert.Equal(1850, Me().Coins);
 		}
 
 		[Fact]

@@ -139,7 +139,11 @@ namespace RBR.Tests
 			TestGame.Do("click MultiPlayer");
 			TestGame.Do("click RandomPlayer", 2f);
 			TestGame.Do("opponent join", 3f);
-			TestGame.Do("opponent ready", 5f);
+			// The other side resends ready until the start arrives: one countdown starts.
+			TestGame.Do("opponent ready", 0.5f);
+			TestGame.Do("opponent ready", 0.5f);
+			Assert.Single(Object.FindObjectsOfType<RBR.UI.Game.Commands.CountDownCommand>());
+			TestGame.Do("opponent ready", 4f);
 			var scene = TestGame.Find<GameSceneController>();
 
 			Die();

@@ -22,13 +22,13 @@ namespace RBR.Tests
 		/// <summary>
 		/// From the main menu into a run; the seed makes a level with rockets and planes early on.
 		/// </summary>
-		internal static GameSceneController StartRun(int seed = 5)
+		internal static GameSceneController StartRun(int seed = 2)
 		{
 			TestGame.BootToMenu();
 			return EnterRun(seed);
 		}
 
-		internal static GameSceneController EnterRun(int seed = 5)
+		internal static GameSceneController EnterRun(int seed = 2)
 		{
 			UnityEngine.Random.InitState(seed);
 			TestGame.Do("click SinglePlayer", 0.5f);
@@ -320,6 +320,13 @@ namespace RBR.Tests
 				}
 				Object.Destroy(level.gameObject);
 			}
+
+			// One rocket template and one plane template: every group takes it, and the level is made.
+			AppController.Instance.RocketsConfig.RocketTemplates.RemoveAt(1);
+			AppController.Instance.PlanesConfig.PlaneTemplates.RemoveAt(1);
+			var single = new GameObject("Level").AddComponent<LevelGenerator>();
+			Assert.True(System.Threading.Tasks.Task.Run(single.SetupLevel).Wait(5000), "the level is never made");
+			Assert.Equal(new[] { 0, 1 }, single.RocketSequence.Concat(single.PlaneSequence).Distinct().OrderBy(i => i));
 		}
 
 		[Fact]

@@ -49,7 +49,7 @@ namespace RBR.UI
             set
             {
                 _backgroundMusicEnabled = value;
-                _musicAudioSource.volume = _backgroundMusicEnabled ? 1 : 0;
+                _musicAudioSource.volume = _backgroundMusicEnabled ? _musicVolume : 0;
             }
         }
 
@@ -73,7 +73,7 @@ namespace RBR.UI
         public void ChangeMusicVolume(float volume)
         {
             _musicVolume = volume;
-            _musicAudioSource.volume = volume;
+            _musicAudioSource.volume = _backgroundMusicEnabled ? volume : 0;
         }
 
         public void ChangeEffectsVolume(float volume)
@@ -125,7 +125,7 @@ namespace RBR.UI
 
         public void PlayMusic(MusicTheme theme)
         {
-            PlayMusic(theme, 1f);
+            PlayMusic(theme, MusicVolume);
         }
 
         public void PlayMusic(MusicTheme theme, float volume)

@@ -12,11 +12,16 @@ namespace RBR.Net.Commands
 		protected override void OnStart(params object[] args)
 		{
 			base.OnStart(args);
+			Game.Id = (string) args[0];
 			if (PhotonNetwork.inRoom)
 			{
 				PhotonNetwork.LeaveRoom();
 			}
-			Game.Id = (string) args[0];
+			else
+			{
+				// With no room to leave, no left-room callback comes: the named room is joined at once.
+				OnJoinedLobby();
+			}
 		}
 
 		public void OnLeftRoom()

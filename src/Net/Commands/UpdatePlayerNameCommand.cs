@@ -24,9 +24,9 @@ namespace RBR.Net.Commands
 		private void OnDisplayNameUpdateResult(UpdateUserTitleDisplayNameResult result)
 		{
 			Debug.Log("Name updated to " + result.DisplayName);
-			_callback.SafeInvoke();
             MonoSingleton<AppController>.Instance.Model.Profile.Name = result.DisplayName;
             MonoSingleton<AppController>.Instance.Model.SetChanged();
+			_callback.SafeInvoke();
 			FinishCommand(true);
 		}
 	}

@@ -69,13 +69,14 @@ namespace SyroLio.UI
 
 		public void ClosePopUp<T>() where T : UIPopUpController
 		{
-			if (!_controllers.Any())
+			var controller = _controllers.FirstOrDefault(popUp => popUp is T);
+			if (controller == null)
 			{
 				return;
 			}
 			
 			MonoLog.Log(MonoLogChannel.UI, $"Popup {typeof(T)} is closed.");
-			var controller = _controllers.Pop();
+			_controllers = new Stack<UIPopUpController>(_controllers.Where(popUp => popUp != controller).Reverse());
 			Destroy(controller.gameObject);
 		}
 	}

@@ -55,6 +55,8 @@ namespace RBR.UI.Game.Commands
         protected override void OnReleaseResources() {
             base.OnReleaseResources();
             Controller.ForwardBoost -= OnForwardBoost;
+            _planeSet.PlanesDeactived -= OnPlaneSetDeactivated;
+            _planeSet.PlanesShot -= OnPlanesShot;
         }
     }
 }

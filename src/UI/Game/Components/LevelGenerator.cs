@@ -101,11 +101,11 @@ namespace RBR.UI.Game.Components
         }
 
         private int GetRocketIndex() {
-            int i = 0;
-            // Starts at 0, so the loop runs only when 0 was the last pick. With a single template
-            // and last pick 0 it never ends.
-            while (i == _lastRocketTemplate) {
-                i = UnityEngine.Random.Range(0, AppController.Instance.RocketsConfig.RocketTemplates.Count);
+            var count = AppController.Instance.RocketsConfig.RocketTemplates.Count;
+            int i = UnityEngine.Random.Range(0, count);
+            // Draws again while the pick repeats the last one, unless a single template is all there is.
+            while (i == _lastRocketTemplate && count > 1) {
+                i = UnityEngine.Random.Range(0, count);
             }
 
             _lastRocketTemplate = i;
@@ -114,9 +114,10 @@ namespace RBR.UI.Game.Components
         }
 
         private int GetPlanesIndex() {
-            int i = 0;
-            while (i == _lastPlanesTemplate) {
-                i = UnityEngine.Random.Range(0, AppController.Instance.PlanesConfig.PlaneTemplates.Count);
+            var count = AppController.Instance.PlanesConfig.PlaneTemplates.Count;
+            int i = UnityEngine.Random.Range(0, count);
+            while (i == _lastPlanesTemplate && count > 1) {
+                i = UnityEngine.Random.Range(0, count);
             }
 
             _lastPlanesTemplate = i;

@@ -71,6 +71,9 @@ namespace RBR.UI.Game.States
 
 		private void OnOpponentReady ()
 		{
+			// Only the first ready starts the game; the ready signals resent until the start arrives are ignored.
+			RBRApp.Instance.OpponentReady -= OnOpponentReady;
+
 			// Countdown here and the delay sent both are 3 seconds, so both sides start together.
 			var message = new StartGameMessage { Delay = 3, Planes = Model.PlaneSequence, PowerUps = Model.PowerUpSequence, Rockets = Model.RocketSequence, Templates = Model.TemplateSequence };
 			RBRApp.Instance.Run (message);

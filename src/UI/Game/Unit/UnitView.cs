@@ -43,7 +43,7 @@ namespace RBR.UI.Game.Unit
         /// HeadKey, NoseKey, EyeKey1 and EyeKey2 are looked up in the TemplateAttachmentsSkin skin,
         /// so they must exist there.
         /// </summary>
-        [SpineAttachment(currentSkinOnly: true, slotField: "HeadSlot", skinField: "_templateAttachmentsSkin")] public string HeadKey;
+        [SpineAttachment(currentSkinOnly: true, slotField: "HeadSlot", skinField: "TemplateAttachmentsSkin")] public string HeadKey;
 
         [Header("Eyes")]
         public Sprite BlankSprite;
@@ -58,7 +58,7 @@ namespace RBR.UI.Game.Unit
 
         [Header("Customization settings")]
         [SpineSkin()] public string TemplateAttachmentsSkin = "default";
-        // Skin we will edit at runtime using _templateAttachmentsSkin.
+        // Skin we will edit at runtime using TemplateAttachmentsSkin.
         public Spine.Skin CustomSkin;
     }
 }

@@ -43,9 +43,9 @@ namespace RBR.UI.Game.GameOver.UnitAnimation
                 if(headType != HeadType.None)
                 {
                     Skeleton skeleton = View.BoySkeletonAnimation.Skeleton;
-                    // The skin is unshared once and kept in the view, so later calls change the
-                    // same copy instead of cloning again.
-                    View.CustomSkin = View.CustomSkin ?? skeleton.UnshareSkin(true, false, View.BoySkeletonAnimation.AnimationState);
+                    // The skin is unshared from the body skin set above on every call, so a copy
+                    // kept from an earlier body is not shown again.
+                    View.CustomSkin = skeleton.UnshareSkin(true, false, View.BoySkeletonAnimation.AnimationState);
 			
                     Skin templateAttachments = skeleton.Data.FindSkin(View.TemplateAttachmentsSkin);
                     int headSlotIndex = skeleton.FindSlotIndex(View.HeadSlot);

@@ -41,8 +41,8 @@ namespace RBR.UI.Game.Unit.States
 			if (_powerUpModel.Type == PowerUpType.Crusher)
 			{
 				gameObject.ScaleTo (new Vector3 (1.5f, 1.5f, 1.5f), _changingTime, 0);
-				// Queued shrink back to normal after the crusher duration.
-				gameObject.ScaleTo (Vector3.one, 0.5f, _powerUpModel.Duration);
+				// Queued shrink back to normal after the transition and the crusher duration.
+				gameObject.ScaleTo (Vector3.one, 0.5f, _changingTime + _powerUpModel.Duration);
 
 				ScheduleUpdate (_changingTime, false);
 			}

@@ -41,8 +41,8 @@ namespace RBR.UI.MainMenu.Shop.Components
             }
             if (headType != HeadType.Standard)
             {
-                // The cloned skin comes from the equipped body, not from bodyType, so a
-                // non-standard head is drawn on the equipped outfit.
+                // The clone is taken from the skeleton's current skin, the bodyType skin set
+                // above; the equipped body's name only names the clone.
                 View.CustomSkin = SkinUtilities.GetClonedSkin(
                     skeleton,
                     SkinGraphicManager.Instance.GetBodyName(AppController.Instance.Model.Profile.EquippedBodyType), true, false, true);

@@ -25,7 +25,7 @@ namespace Assets.Source.RBR.UI.MainMenu.Achievements
         public AchievementsPopUpView View;
         public List<AchivementsItemBehaviour> _achivementsList;
 
-        private AchievementsItemData _achievementsData;
+        private readonly Queue<AchievementsItemData> _achievementsData = new Queue<AchievementsItemData>();
 
         public AchievementsPopUpController()
             : base()
@@ -60,26 +60,32 @@ namespace Assets.Source.RBR.UI.MainMenu.Achievements
                 item.CoinsReceived -= OnCoinsRecieved;
                 Destroy(item.gameObject);
             }
+
+            View.CloseButton.onClick.RemoveListener(Close);
         }
 
         private void OnCoinsRecieved(AchievementsItemData data)
         {
-            // Only the most recent claim is kept. If a second claim arrives before the first
-            // confirmation, the wrong level can be recorded.
-            _achievementsData = data;
+            // Claims wait in order, so each confirmation records the level of the oldest claim.
+            _achievementsData.Enqueue(data);
 
-            // Subscribes just before the request, so the confirmation for this claim records the
-            // reward level.
-            MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged += OnCoinsBought;
+            // Subscribes once for the first pending claim, so a confirmation records one level.
+            if (_achievementsData.Count == 1)
+            {
+                MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged += OnCoinsBought;
+            }
             MonoSingleton<RBRWebServerGateway>.Instance.UpdatePlayerCoins(data.CoinsAmount, true);
         }
 
         private void OnCoinsBought()
         {
-            // Unsubscribes first, so each claim is recorded only once.
-            MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged -= OnCoinsBought;
+            // Unsubscribes after the last pending claim, so each claim is recorded only once.
+            if (_achievementsData.Count == 1)
+            {
+                MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged -= OnCoinsBought;
+            }
             
-            MonoSingleton<AppController>.Instance.Model.AchievementRewardsCollected.Add(_achievementsData.Level);
+            MonoSingleton<AppController>.Instance.Model.AchievementRewardsCollected.Add(_achievementsData.Dequeue().Level);
             MonoSingleton<AppController>.Instance.Model.SetChanged();
         }
 
