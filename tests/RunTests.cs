@@ -9,6 +9,7 @@ using RBR.UI.Game.GameOver;
 using RBR.UI.Game.Obstacles;
 using RBR.UI.Game.Pause;
 using RBR.UI.Game.States;
+using RBR.UI.Game.Unit;
 using RBR.UI.Game.Unit.States;
 using RBR.UI.Game.Unit.States.PowerUp;
 using UnityEngine;
@@ -293,7 +294,7 @@ namespace RBR.Tests
 					if (rockets > 0 || plane > 0)
 					{
 						Assert.True(advance > groupEnd, "a group starts at set " + i + " while another is on screen");
-						float speed = Mathf.Clamp(1f + advance / 1000f * 0.083f, 1f, 1.5f);
+						float speed = Mathf.Clamp(1f + advance / UnitController.SPEED_INCREASE_THRESHOLD * UnitController.SPEED_INCREASE_PERCENT, 1f, 1.5f);
 						groupEnd = advance + (rockets > 0 ? 110f : 590f) * speed;
 						planes = plane > 0;
 					}

@@ -4,6 +4,7 @@ using UnityEngine;
 using SyroLio.Core;
 using RBR.Config;
 using LinqTools;
+using RBR.UI.Game.Unit;
 
 namespace RBR.UI.Game.Components
 {
@@ -47,7 +48,7 @@ namespace RBR.UI.Game.Components
                 var advance = i * Threshold;
 				// Speed grows by 0.083 per 1000 units of advance and is capped at 1.5. At advance
 				// 3000 it is about 1.25.
-				_unitSpeedMultiplier = Mathf.Clamp(1f + (advance / 1000f) * 0.083f, 1f, 1.5f);
+				_unitSpeedMultiplier = Mathf.Clamp(1f + (advance / UnitController.SPEED_INCREASE_THRESHOLD) * UnitController.SPEED_INCREASE_PERCENT, 1f, 1.5f);
 				if (advance > planeEnd) {
 					planeActive = false;
 				}
