@@ -17,7 +17,6 @@ public class FPSCounter : MonoBehaviour
         _deltaTime += (Time.unscaledDeltaTime - _deltaTime) * 0.1f;
         float msec = _deltaTime * 1000.0f;
         float fps = 1.0f / _deltaTime;
-        string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
-        _fpsLabel.text = text;
+        _fpsLabel.text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
     }
 }

@@ -68,9 +68,7 @@ namespace RBR.UI
         /// </summary>
         public Sprite GetNewHeadSprite(HeadType type)
         {
-            Sprite clip = Resources.Load<Sprite>(_headSprites[type]);
-
-            return clip;
+            return Resources.Load<Sprite>(_headSprites[type]);
         }
 
         public string GetBodyName(BodyType type)

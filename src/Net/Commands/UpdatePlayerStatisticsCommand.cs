@@ -22,13 +22,11 @@ namespace RBR.Net.Commands
 
 			foreach (var item in _statsList)
 			{
-				var statUpdate = new StatisticUpdate
+				statisticList.Add(new StatisticUpdate
 				{
 					StatisticName = item.Type.ToString(),
 					Value = item.Value
-				};
-
-				statisticList.Add(statUpdate);
+				});
 			}
 
 			PlayFabClientAPI.UpdatePlayerStatistics(

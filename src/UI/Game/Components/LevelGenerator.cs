@@ -137,9 +137,7 @@ namespace RBR.UI.Game.Components
         }
 
         private void GenerateRandomPowerUpSequence() {
-            List<int> newList;
-            var toAdd = new List<int>() { 0, 1, 2, 3, 4 };
-            newList = toAdd;
+            var newList = new List<int>() { 0, 1, 2, 3, 4 };
             for (int i = 0; i < LevelLength / 5; i++) {
                 // Shuffling the same list each round keeps each block of five a permutation of 0
                 // to 4.

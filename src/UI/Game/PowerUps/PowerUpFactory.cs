@@ -52,8 +52,7 @@ namespace RBR.UI.Game.PowerUps
         /// </summary>
         public Sprite GetPowerUpSprite(PowerUpType type)
         {
-            var icon = Resources.Load<Sprite>(_powerUpSprites[type]);
-            return icon;
+            return Resources.Load<Sprite>(_powerUpSprites[type]);
         }
     }
 }

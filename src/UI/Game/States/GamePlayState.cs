@@ -188,9 +188,7 @@ namespace RBR.UI.Game.States
 			if (Model.Unit.PowerUpsQueue.Count > 0)
 			{
 				var list = new List<Sprite> ();
-				var array = Model.Unit.PowerUpsQueue.ToArray ();
-
-				foreach (var powerUpModel in array)
+				foreach (var powerUpModel in Model.Unit.PowerUpsQueue.ToArray ())
 				{
 					list.Add (View.PowerUpFactory.GetPowerUpSprite (powerUpModel.Type));
 				}

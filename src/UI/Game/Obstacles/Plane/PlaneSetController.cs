@@ -37,11 +37,8 @@ namespace RBR.UI.Game.Obstacles.Plane
 
             for (var i = 0; i < 3; i++)
             {
-                var instance = Instantiate(_leftPlane, _holder);
-                _leftPlanesPool.Add(instance);
-
-                var instance1 = Instantiate(_rightPlane, _holder);
-                _rightPlanesPool.Add(instance1);
+                _leftPlanesPool.Add(Instantiate(_leftPlane, _holder));
+                _rightPlanesPool.Add(Instantiate(_rightPlane, _holder));
             }
         }
 

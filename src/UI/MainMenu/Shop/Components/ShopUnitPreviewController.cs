@@ -32,10 +32,8 @@ namespace RBR.UI.MainMenu.Shop.Components
             Skeleton skeleton = View.BoySkeletonAnimation.Skeleton;
             View.BoySkeletonAnimation.Skeleton.SetSlotsToSetupPose();
 
-            var currentBodyType = bodyType;
-
             // Every body except Clown clears the nose attachment.
-            if (currentBodyType != BodyType.Clown)
+            if (bodyType != BodyType.Clown)
             {
                 View.BoySkeletonAnimation.skeleton.SetAttachment(View.NoseSlot, null);
             }
