@@ -10,13 +10,13 @@ namespace RBR.Net.Commands
 	public sealed class UpdatePlayerCurrencyCommand : PlayFabCommand
 	{
 		private GameObject _pleaseWaitPopupGo = null;
-		private event Action OnCoinsBought;
+		private event Action OnCoinsChanged;
 
 		protected override void OnStart(params object[] args)
 		{
 			base.OnStart(args);
 			int amount = (int) args[0];
-			OnCoinsBought = (Action) args[1];
+			OnCoinsChanged = (Action) args[1];
 			bool showWaitingPopup = (bool) args[2];
 
 			if (showWaitingPopup)
@@ -31,7 +31,7 @@ namespace RBR.Net.Commands
 					{
 						Amount = amount, VirtualCurrency = "CO"
 					},
-					CoinsBoughtSuccess,
+					OnUpdateCurrencySuccess,
 					OnPlayFabError);
 			}
 			else
@@ -42,19 +42,19 @@ namespace RBR.Net.Commands
 						Amount = -amount,
 						VirtualCurrency = "CO"
 					},
-					CoinsBoughtSuccess,
+					OnUpdateCurrencySuccess,
 					OnPlayFabError);
 			}
 		}
 
-		private void CoinsBoughtSuccess(ModifyUserVirtualCurrencyResult result)
+		private void OnUpdateCurrencySuccess(ModifyUserVirtualCurrencyResult result)
 		{
 			MonoSingleton<AppController>.Instance.Model.Profile.Coins += result.BalanceChange;
 			MonoSingleton<AppController>.Instance.Model.SetChanged();
 			
 			Debug.Log($"User balance updated for {result.BalanceChange} coins. Current balance: {result.Balance}");
 			
-			OnCoinsBought.SafeInvoke();
+			OnCoinsChanged.SafeInvoke();
 			
 			FinishCommand(true);
 		}

@@ -47,9 +47,9 @@ namespace RBR.UI.Game.Commands
 
             var coinPositionList = new List<Vector2>();
             var legoPositionList = new List<Vector2>();
-            var platformShortCoinPositionList = new List<Vector2>();
+            var platformShortPositionList = new List<Vector2>();
             var platformMiddlePositionList = new List<Vector2>();
-            var platformLongCoinPositionList = new List<Vector2>();
+            var platformLongPositionList = new List<Vector2>();
             for (int i = 0; i < templateInfo.TemplateItems.Count; i++) {
                 var item = templateInfo.TemplateItems[i];
                 // Item types other than coins, obstacles or platforms, and platform sizes other
@@ -63,22 +63,22 @@ namespace RBR.UI.Game.Commands
                 }
                 else if (item.ItemType == TemplateItemType.Platform) {
                     if (item.Platform == PlatformType.Short) {
-                        platformShortCoinPositionList.Add(item.Position);
+                        platformShortPositionList.Add(item.Position);
                     }
                     else if (item.Platform == PlatformType.Middle) {
                         platformMiddlePositionList.Add(item.Position);
                     }
                     else if (item.Platform == PlatformType.Long) {
-                        platformLongCoinPositionList.Add(item.Position);
+                        platformLongPositionList.Add(item.Position);
                     }
                 }
             }
 
             Spawn(coinPositionList, _currentCoinFigure, View.CoinsPool);
             Spawn(legoPositionList, _currentLegoDoubleFigure, View.LegoDoublePool);
-            Spawn(platformShortCoinPositionList, _currentPlatformShortFigure, View.PlatformsShortPool);
+            Spawn(platformShortPositionList, _currentPlatformShortFigure, View.PlatformsShortPool);
             Spawn(platformMiddlePositionList, _currentPlatformMiddleFigure, View.PlatformsMiddlePool);
-            Spawn(platformLongCoinPositionList, _currentPlatformLongFigure, View.PlatformsLongPool);
+            Spawn(platformLongPositionList, _currentPlatformLongFigure, View.PlatformsLongPool);
 
             // The command finishes only once all five queues have emptied.
             ScheduleUpdate(0.1f, true);

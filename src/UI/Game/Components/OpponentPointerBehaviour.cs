@@ -48,9 +48,9 @@ namespace RBR.UI.Game.Components
             _distance.text = distanceAbs.ToString ();
         }
 
-        private void SetAnchors(RectTransform rectTransform, bool flag) {
-            rectTransform.anchorMin = new Vector2(flag ? 1 : 0, 0.5f);
-            rectTransform.anchorMax = new Vector2(flag ? 1 : 0, 0.5f);
+        private void SetAnchors(RectTransform rectTransform, bool onRightEdge) {
+            rectTransform.anchorMin = new Vector2(onRightEdge ? 1 : 0, 0.5f);
+            rectTransform.anchorMax = new Vector2(onRightEdge ? 1 : 0, 0.5f);
         }
     }
 }

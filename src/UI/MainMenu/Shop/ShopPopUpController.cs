@@ -117,23 +117,23 @@ namespace RBR.UI.MainMenu.Shop
             // The keys are copied so each clone's index matches its position in this list.
             var dictionaryKeys = new List<string>(catalogDictionary.Keys);
             
-            ShopListItemBehaviour prefab;
+            ShopListItemBehaviour shopItem;
             
             for (var j = 0; j < dictionaryKeys.Count; j++)
             {
-                prefab = Object.Instantiate(
+                shopItem = Object.Instantiate(
                     View.ClonableShopItem,
                     itemsList.gameObject.GetComponent<RectTransform>());
                 
-                prefab.Lalel.text = dictionaryKeys[j];
-                prefab.CatalogItems = catalogDictionary[dictionaryKeys[j]];
+                shopItem.Lalel.text = dictionaryKeys[j];
+                shopItem.CatalogItems = catalogDictionary[dictionaryKeys[j]];
                 // This index is later passed back through ShopItemClicked and used as
                 // Model.CurrentShopListItemIndex.
-                prefab.Index = j;
+                shopItem.Index = j;
                 
-                prefab.ShopItemClicked += OnShopItemClicked;
+                shopItem.ShopItemClicked += OnShopItemClicked;
                 
-                itemsList.ListItems.Add(prefab);
+                itemsList.ListItems.Add(shopItem);
             }
             
             View.ShopItemsLists.Add(itemsList);
@@ -337,7 +337,7 @@ namespace RBR.UI.MainMenu.Shop
         /// </summary>
         private void OnBuyButtonClick()
         {
-            TurnOnWaitMessagePopUp(true);
+            SetWaitMessagePopUpActive(true);
             
             PurchaseItemRequest purchaseRequest = new PurchaseItemRequest();
             
@@ -357,7 +357,7 @@ namespace RBR.UI.MainMenu.Shop
         /// </summary>
         private void OnItemPurchased(PurchaseItemResult purchaseItemResult)
         {
-            TurnOnWaitMessagePopUp(false);
+            SetWaitMessagePopUpActive(false);
             
             Debug.Log(Model.CurrentCatalogItem.DisplayName + " purchased");
 
@@ -398,7 +398,7 @@ namespace RBR.UI.MainMenu.Shop
         
         private void LogFailure(PlayFabError error)
         {
-            TurnOnWaitMessagePopUp(false);
+            SetWaitMessagePopUpActive(false);
 
             // Only a shortage of coins opens the not-enough-coins popup. The preview is hidden
             // because it would draw over the popup.
@@ -460,7 +460,7 @@ namespace RBR.UI.MainMenu.Shop
         /// </summary>
         public void OnEquipClick()
         {
-            TurnOnWaitMessagePopUp(true);
+            SetWaitMessagePopUpActive(true);
 
             var currentCatalogItemCustomData = JsonUtility.FromJson<CatalogItemCustomData>(Model.CurrentCatalogItem.CustomData);
             var bodyAssetType = SkinGraphicManager.Instance.GetBodyAsset(currentCatalogItemCustomData.BodyType);
@@ -514,7 +514,7 @@ namespace RBR.UI.MainMenu.Shop
         private void OnPlayerDataUpdated()
         {
             RBRWebServerGateway.Instance.OnPlayerDataUpdated -= OnPlayerDataUpdated;
-            TurnOnWaitMessagePopUp(false);
+            SetWaitMessagePopUpActive(false);
             
             var currentCatalogItemCustomData = JsonUtility.FromJson<CatalogItemCustomData>(Model.CurrentCatalogItem.CustomData);
             var bodyAsset = SkinGraphicManager.Instance.GetBodyAsset(currentCatalogItemCustomData.BodyType);
@@ -541,7 +541,7 @@ namespace RBR.UI.MainMenu.Shop
         /// The unit preview is hidden while waiting and on the ability tab, since it would draw
         /// over the popup.
         /// </summary>
-        private void TurnOnWaitMessagePopUp(bool isActive)
+        private void SetWaitMessagePopUpActive(bool isActive)
         {
             View.WaitMessagePopUp.SetActive(isActive);
             View.UnitPreview.gameObject.SetActive(

@@ -38,17 +38,17 @@ namespace RBR.UI.Game.Unit.States.PowerUp
 
 			// Wing art follows the wings upgrade level: levels 2-3 use set 2, 4-5 set 3, other
 			// levels set 1.
-			var strollerModel = AppController.Instance.Model.PowerUpModelsList.Find (pwrUp => pwrUp.Type == PowerUpType.Wings);
+			var wingsModel = AppController.Instance.Model.PowerUpModelsList.Find (pwrUp => pwrUp.Type == PowerUpType.Wings);
 
 			var wingsLeftKey = View.WingsKeyLeft1;
 			var wingsRightKey = View.WingsKeyRight1;
 
-			if (strollerModel.Level == Level.Level2 || strollerModel.Level == Level.Level3)
+			if (wingsModel.Level == Level.Level2 || wingsModel.Level == Level.Level3)
 			{
 				wingsLeftKey = View.WingsKeyLeft2;
 				wingsRightKey = View.WingsKeyRight2;
 			}
-			else if (strollerModel.Level == Level.Level4 || strollerModel.Level == Level.Level5)
+			else if (wingsModel.Level == Level.Level4 || wingsModel.Level == Level.Level5)
 			{
 				wingsLeftKey = View.WingsKeyLeft3;
 				wingsRightKey = View.WingsKeyRight3;

@@ -72,17 +72,17 @@ namespace Assets.Source.RBR.UI.MainMenu.Achievements
             // Subscribes once for the first pending claim, so a confirmation records one level.
             if (_achievementsData.Count == 1)
             {
-                MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged += OnCoinsBought;
+                MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged += OnRewardCoinsAdded;
             }
             MonoSingleton<RBRWebServerGateway>.Instance.UpdatePlayerCoins(data.CoinsAmount, true);
         }
 
-        private void OnCoinsBought()
+        private void OnRewardCoinsAdded()
         {
             // Unsubscribes after the last pending claim, so each claim is recorded only once.
             if (_achievementsData.Count == 1)
             {
-                MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged -= OnCoinsBought;
+                MonoSingleton<RBRWebServerGateway>.Instance.OnCoinsChanged -= OnRewardCoinsAdded;
             }
             
             MonoSingleton<AppController>.Instance.Model.AchievementRewardsCollected.Add(_achievementsData.Dequeue().Level);
