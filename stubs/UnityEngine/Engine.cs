@@ -107,7 +107,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Next frame: Input.GetMouseButtonDown(0) is true and Input.touchCount is 1.</summary>
+        /// <summary>Next frame: Input.GetMouseButtonDown(0) is true.</summary>
         public static void Tap() => Input._pendingTap = true;
 
         /// <summary>Next frame: Input.GetKeyDown(key) is true (KeyCode.Escape is the Android back key).</summary>

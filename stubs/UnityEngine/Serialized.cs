@@ -37,7 +37,7 @@ namespace UnityEngine
             return t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != typeof(object).Assembly;
         }
 
-        /// <summary>Gives each null serialized field of an engine object type a placeholder (DESIGN "Missing scenes and prefabs").</summary>
+        /// <summary>Gives each null serialized field of an engine object type a placeholder, standing in for a scene reference that no scene file fills.</summary>
         internal static void FillPlaceholders(Component owner)
         {
             foreach (FieldInfo f in Fields(owner.GetType()))
